@@ -1,0 +1,23 @@
+namespace Configuration;
+
+public partial class RuntimeState
+{
+	public static string Label;
+
+	public static string Tag;
+
+	public static int Level;
+
+	public static bool IsEnabled;
+
+	public RuntimeState() { mq(this); }
+	/// <summary>
+	/// Defaults set once before first use: switch off, level 2.
+	/// </summary>
+	static RuntimeState() {
+		Label = Resources2.StringResources.alr(1888);
+		Tag = "";
+		Level = 2;
+		IsEnabled = false;
+	}
+}

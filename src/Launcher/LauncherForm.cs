@@ -1,0 +1,274 @@
+using System.Windows.Forms;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System;
+using System.ComponentModel;
+using AboutDialogs;
+using Audio;
+using BufferedControls;
+using Configuration;
+using g;
+using Interop;
+using j;
+using Resources2;
+using Surfaces;
+using TrackBarDemo;
+
+namespace Launcher
+{
+
+    public partial class LauncherForm : Form
+    {
+        /// <summary>
+        /// Created in timer_Tick; until then getOutputByString finds it null and returns null
+        /// through its catch.
+        /// </summary>
+        private static IMediaSource outputMnemonic;
+        private IContainer components = null;
+        private PictureBox pictureBox1;
+        private Timer timer;
+        private DoubleBufferedControl startButton;
+        private DoubleBufferedControl helpButton;
+        private DoubleBufferedControl aboutButton;
+        private DoubleBufferedControl exitButton;
+
+        public LauncherForm()
+        {
+            // Runs before InitializeComponent, so no child controls exist yet.
+            ado(this);
+            this.InitializeComponent();
+            this.WindowState = FormWindowState.Maximized;
+            // The splash picture is added to Controls last, which puts it at the back, so it must
+            // be raised to cover the buttons.
+            this.pictureBox1.BringToFront();
+            this.pictureBox1.Show();
+            this.pictureBox1.Dock = DockStyle.Fill;
+        }
+
+        private void LauncherForm_Load(object sender, EventArgs e)
+        {
+            // Starts the 2000 ms splash interval; layout happens only when it first ticks.
+            this.timer.Enabled = true;
+        }
+
+        private IDisplayTarget getOutputByString(string sName)
+        {
+            IDisplayTarget _mn_par = default(IDisplayTarget);
+
+            byte[] mn_byte;
+            uint mn_len;
+
+            try
+            {
+                Assembly mn_oAssembly = Assembly.GetExecutingAssembly();
+                MemoryStream mn_oMem = (MemoryStream)mn_oAssembly.GetManifestResourceStream(StringResources.alr(3182) + sName + StringResources.alr(3216));
+                // GetBuffer can be longer than the stream, so the real length is passed
+                // separately.
+                mn_byte = mn_oMem.GetBuffer();
+                mn_len = (uint)mn_oMem.Length;
+
+                outputMnemonic.WriteBuffer(mn_byte, mn_len, default(BufferRequest), out _mn_par);
+            }
+            catch
+            {
+                _mn_par = null;
+            }
+
+            return _mn_par;
+        }
+
+        private void playInBackground(string sName)
+        {
+            // No catch here: a missing resource throws into the click handler.
+            Assembly mn_oAssembly = Assembly.GetExecutingAssembly();
+            MemoryStream mn_oMem = (MemoryStream)mn_oAssembly.GetManifestResourceStream(StringResources.alr(3228) + sName + StringResources.alr(3262));
+            byte[] mn_pbyte = mn_oMem.GetBuffer();
+            SoundPlayer mn_oPlayer = new SoundPlayer(mn_pbyte);
+            mn_oPlayer.Play();
+        }
+
+        private void timer_Tick(object sender, System.EventArgs e)
+        {
+            // Stopping the timer first makes this a one-time step.
+            this.timer.Enabled = false;
+
+            Rectangle workArea = Screen.PrimaryScreen.WorkingArea;
+            if (workArea.Width < 480)
+            {
+                RuntimeState.Level = 1;
+            }
+            else
+            {
+                Rectangle checkArea = Screen.PrimaryScreen.WorkingArea;
+                // Example: with a MenuHeight of 20, heights below 440 also give level 1.
+                if (checkArea.Height < 480 - SystemInformation.MenuHeight * 2)
+                {
+                    RuntimeState.Level = 1;
+                }
+                else
+                {
+                    RuntimeState.Level = 2;
+                }
+            }
+
+            RuntimeState.Tag = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + StringResources.alr(3274);
+
+            // The form is still maximized here, so this tests the maximized size, in either
+            // orientation.
+            if ((this.Width == 320 && this.Height == 480) || (this.Width == 480 && this.Height == 320))
+            {
+                RuntimeState.IsEnabled = true;
+            }
+
+            // Must be set before any getOutputByString call below.
+            outputMnemonic = (IMediaSource)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid(StringResources.alr(3280))));
+
+            // One shadow layer is shared by all four buttons.
+            IDisplayTarget shadow_output = this.getOutputByString(StringResources.alr(3356));
+
+            startButton.SetForegroundLayer(this.getOutputByString(StringResources.alr(3374)));
+            startButton.SetBackLayer(this.getOutputByString(StringResources.alr(3388)));
+            startButton.SetOverlayLayer(this.getOutputByString(StringResources.alr(3408)));
+            startButton.SetShadowLayer(shadow_output);
+
+            helpButton.SetForegroundLayer(this.getOutputByString(StringResources.alr(3428)));
+            helpButton.SetBackLayer(this.getOutputByString(StringResources.alr(3444)));
+            helpButton.SetOverlayLayer(this.getOutputByString(StringResources.alr(3466)));
+            helpButton.SetShadowLayer(shadow_output);
+
+            exitButton.SetForegroundLayer(this.getOutputByString(StringResources.alr(3488)));
+            exitButton.SetBackLayer(this.getOutputByString(StringResources.alr(3504)));
+            exitButton.SetOverlayLayer(this.getOutputByString(StringResources.alr(3526)));
+            exitButton.SetShadowLayer(shadow_output);
+
+            aboutButton.SetForegroundLayer(this.getOutputByString(StringResources.alr(3548)));
+            aboutButton.SetBackLayer(this.getOutputByString(StringResources.alr(3564)));
+            aboutButton.SetOverlayLayer(this.getOutputByString(StringResources.alr(3586)));
+            aboutButton.SetShadowLayer(shadow_output);
+
+            this.pictureBox1.Hide();
+            // The splash is disposed, so pictureBox1 must not be used after this.
+            this.pictureBox1.Dispose();
+            this.WindowState = FormWindowState.Normal;
+        }
+
+        private void OnClickStart(object sender, System.EventArgs e)
+        {
+            this.playInBackground(StringResources.alr(3608));
+            MainForm sMainForm = new MainForm();
+            sMainForm.ShowDialog();
+        }
+
+        private void OnClickHelp(object sender, System.EventArgs e)
+        {
+            this.playInBackground(StringResources.alr(3622));
+            HelpDialog helpDialog = new HelpDialog();
+            helpDialog.ShowDialog();
+        }
+
+        /// <summary>
+        /// Exit plays no sound.
+        /// </summary>
+        private void OnClickExit(object sender, System.EventArgs e)
+        {
+            this.Close();
+        }
+
+        private void OnClickAbout(object sender, System.EventArgs e)
+        {
+            this.playInBackground(StringResources.alr(3636));
+            AboutForm aboutForm = new AboutForm();
+            aboutForm.ShowDialog();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.components != null)
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(LauncherForm));
+            this.pictureBox1 = new PictureBox();
+            this.timer = new Timer();
+            this.helpButton = new DoubleBufferedControl();
+            this.startButton = new DoubleBufferedControl();
+            this.aboutButton = new DoubleBufferedControl();
+            this.exitButton = new DoubleBufferedControl();
+            this.SuspendLayout();
+            // 
+            // pictureBox1
+            // 
+            this.pictureBox1.BackColor = Color.Black;
+            this.pictureBox1.Image = (Image)resources.GetObject(StringResources.alr(3650));
+            this.pictureBox1.Location = new Point(70, 135);
+            this.pictureBox1.Name = StringResources.alr(3688);
+            this.pictureBox1.Size = new Size(100, 50);
+            this.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
+            // 
+            // timer
+            // 
+            this.timer.Interval = 2000;
+            this.timer.Tick += new EventHandler(this.timer_Tick);
+            // 
+            // helpButton
+            // 
+            this.helpButton.Location = new Point(30, 90);
+            this.helpButton.Name = StringResources.alr(3714);
+            this.helpButton.Size = new Size(180, 50);
+            this.helpButton.TabIndex = 8;
+            this.helpButton.Text = StringResources.alr(3736);
+            this.helpButton.Click += new EventHandler(this.OnClickHelp);
+            // 
+            // startButton
+            // 
+            this.startButton.Location = new Point(31, 24);
+            this.startButton.Name = StringResources.alr(3760);
+            this.startButton.Size = new Size(180, 50);
+            this.startButton.TabIndex = 6;
+            this.startButton.Text = StringResources.alr(3780);
+            this.startButton.Click += new EventHandler(this.OnClickStart);
+            // 
+            // aboutButton
+            // 
+            this.aboutButton.Location = new Point(30, 222);
+            this.aboutButton.Name = StringResources.alr(3804);
+            this.aboutButton.Size = new Size(180, 50);
+            this.aboutButton.TabIndex = 9;
+            this.aboutButton.Text = StringResources.alr(3824);
+            this.aboutButton.Click += new EventHandler(this.OnClickAbout);
+            // 
+            // exitButton
+            // 
+            this.exitButton.Location = new Point(30, 156);
+            this.exitButton.Name = StringResources.alr(3848);
+            this.exitButton.Size = new Size(180, 50);
+            this.exitButton.TabIndex = 10;
+            this.exitButton.Text = StringResources.alr(3866);
+            this.exitButton.Click += new EventHandler(this.OnClickExit);
+            // 
+            // LauncherForm
+            // 
+            this.AutoScaleDimensions = new SizeF(96f, 96f);
+            this.AutoScaleMode = AutoScaleMode.Dpi;
+            this.AutoScroll = true;
+            this.BackColor = Color.Black;
+            this.ClientSize = new Size(240, 294);
+            this.Controls.Add(this.exitButton);
+            this.Controls.Add(this.aboutButton);
+            this.Controls.Add(this.helpButton);
+            this.Controls.Add(this.startButton);
+            this.Controls.Add(this.pictureBox1);
+            this.MinimizeBox = false;
+            this.Name = StringResources.alr(3884);
+            this.Text = StringResources.alr(3900);
+            this.Load += new EventHandler(this.LauncherForm_Load);
+            this.ResumeLayout(false);
+        }
+    }
+}
