@@ -8,6 +8,7 @@ namespace AboutDialogs
 {
     public partial class AboutForm : Form
     {
+        partial void hu(AboutForm form);
         private IContainer components;
         private Timer timer;
         private Label labelVersion;

@@ -5,6 +5,7 @@ using System.IO;
 namespace Audio;
 public partial class SoundPlayer
 {
+	partial void my(SoundPlayer player);
 	private byte[] soundData;
 
 	private string fileName;

@@ -9,6 +9,7 @@ namespace BufferedControls
 {
 	public partial class DoubleBufferedControl : Control
 	{
+		partial void InitializeControl(DoubleBufferedControl control);
 		private IDisplayTarget foregroundLayer;
 		private IDisplayTarget backLayer;
 		private IDisplayTarget overlayLayer;

@@ -10,6 +10,7 @@ namespace BufferedPaint
 // PaintBox
 public partial class BufferedControl : Control
 {
+	partial void InitializeControl(BufferedControl control);
 	//variables
 	IDisplayTarget draw;
 	IDisplayTarget drawend;

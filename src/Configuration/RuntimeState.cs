@@ -2,6 +2,7 @@ namespace Configuration;
 
 public partial class RuntimeState
 {
+	partial void mq(RuntimeState state);
 	public static string Label;
 
 	public static string Tag;

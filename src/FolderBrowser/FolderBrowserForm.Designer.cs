@@ -1,5 +1,6 @@
 namespace FolderBrowser {
     public partial class FolderBrowserForm : System.Windows.Forms.Form {
+        partial void vm(FolderBrowserForm form);
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.MainMenu mainMenu;
         private System.Windows.Forms.MenuItem selectMenuItem;

@@ -20,6 +20,7 @@ namespace Launcher
 
     public partial class LauncherForm : Form
     {
+        partial void ado(LauncherForm form);
         /// <summary>
         /// Created in timer_Tick; until then getOutputByString finds it null and returns null
         /// through its catch.
@@ -62,7 +63,8 @@ namespace Launcher
             try
             {
                 Assembly mn_oAssembly = Assembly.GetExecutingAssembly();
-                MemoryStream mn_oMem = (MemoryStream)mn_oAssembly.GetManifestResourceStream(StringResources.alr(3182) + sName + StringResources.alr(3216));
+                MemoryStream mn_oMem = new MemoryStream();
+                mn_oAssembly.GetManifestResourceStream(StringResources.alr(3182) + sName + StringResources.alr(3216)).CopyTo(mn_oMem);
                 // GetBuffer can be longer than the stream, so the real length is passed
                 // separately.
                 mn_byte = mn_oMem.GetBuffer();
@@ -82,7 +84,8 @@ namespace Launcher
         {
             // No catch here: a missing resource throws into the click handler.
             Assembly mn_oAssembly = Assembly.GetExecutingAssembly();
-            MemoryStream mn_oMem = (MemoryStream)mn_oAssembly.GetManifestResourceStream(StringResources.alr(3228) + sName + StringResources.alr(3262));
+            MemoryStream mn_oMem = new MemoryStream();
+            mn_oAssembly.GetManifestResourceStream(StringResources.alr(3228) + sName + StringResources.alr(3262)).CopyTo(mn_oMem);
             byte[] mn_pbyte = mn_oMem.GetBuffer();
             SoundPlayer mn_oPlayer = new SoundPlayer(mn_pbyte);
             mn_oPlayer.Play();
@@ -112,7 +115,7 @@ namespace Launcher
                 }
             }
 
-            RuntimeState.Tag = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + StringResources.alr(3274);
+            RuntimeState.Tag = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + StringResources.alr(3274);
 
             // The form is still maximized here, so this tests the maximized size, in either
             // orientation.
@@ -122,7 +125,7 @@ namespace Launcher
             }
 
             // Must be set before any getOutputByString call below.
-            outputMnemonic = (IMediaSource)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid(StringResources.alr(3280))));
+            outputMnemonic = new Imaging.ImagingFactory();
 
             // One shadow layer is shared by all four buttons.
             IDisplayTarget shadow_output = this.getOutputByString(StringResources.alr(3356));

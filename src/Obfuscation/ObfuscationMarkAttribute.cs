@@ -18,6 +18,7 @@ namespace Obfuscation
 		  Inherited = false, AllowMultiple = true)]
 	public sealed partial class ObfuscationMarkAttribute : Attribute
 	{
+		partial void InitializeMark(ObfuscationMarkAttribute mark);
 		private bool m_applyToMembers;
 
 		private bool m_exclude;

@@ -7,6 +7,7 @@ namespace Sketch
 	using Resources2;
 	public partial class SketchCanvas : Control
 	{
+		partial void InitializeControl(SketchCanvas control);
 		private const int CommandForeColor = 1;
 		private const int CommandBackColor = 2;
 		private const int CommandLineWidth = 3;

@@ -20,6 +20,7 @@ namespace g
 {
 	public partial class HelpDialog : Form
 	{
+		partial void ok(HelpDialog dialog);
 		private static IMediaSource mediaSource;
 		private DrawingCanvas canvas;
 		private IContainer components;
@@ -59,9 +60,10 @@ namespace g
 			IDisplayTarget result;
 			try
 			{
-				// The cast assumes the resource stream is a MemoryStream. If it is not, or the
-				// resource is missing, the catch returns null.
-				MemoryStream stream = (MemoryStream)Assembly.GetExecutingAssembly().GetManifestResourceStream(StringResources.alr(1900) + name + StringResources.alr(1934));
+				// The resource stream is copied into a MemoryStream. If the resource is missing,
+				// the catch returns null.
+				MemoryStream stream = new MemoryStream();
+				Assembly.GetExecutingAssembly().GetManifestResourceStream(StringResources.alr(1900) + name + StringResources.alr(1934)).CopyTo(stream);
 				byte[] buffer = stream.GetBuffer();
 				// GetBuffer may return an array longer than the data, so the real length is passed
 				// with it.
@@ -79,7 +81,8 @@ namespace g
 		private void PlaySound(string name)
 		{
 			// This has no catch, so a missing sound resource throws to the caller.
-			MemoryStream stream = (MemoryStream)Assembly.GetExecutingAssembly().GetManifestResourceStream(StringResources.alr(1946) + name + StringResources.alr(1980));
+			MemoryStream stream = new MemoryStream();
+			Assembly.GetExecutingAssembly().GetManifestResourceStream(StringResources.alr(1946) + name + StringResources.alr(1980)).CopyTo(stream);
 			byte[] data = stream.GetBuffer();
 			SoundPlayer player = new SoundPlayer(data);
 			player.Play();
@@ -155,7 +158,7 @@ namespace g
 			this.startupTimer.Enabled = false;
 			// Every LoadSurface call depends on this static source. Before it is set, each load
 			// fails inside the catch and returns null.
-			mediaSource = (IMediaSource)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid(StringResources.alr(2142))));
+			mediaSource = new Imaging.ImagingFactory();
 			// Moving from the designer value 12 to 2 raises ValueChanged, which sets the pen width
 			// through OnWidthChanged.
 			this.widthTrackBar.Value = 2;
@@ -190,7 +193,7 @@ namespace g
 				{
 					return;
 				}
-				IMediaSource source = (IMediaSource)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid(StringResources.alr(2360))));
+				IMediaSource source = new Imaging.ImagingFactory();
 				IDisplayTarget picture;
 				source.OpenItem(dialog.GetSelectedPath(), out picture);
 				this.canvas.SetSurface(picture);

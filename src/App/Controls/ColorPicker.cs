@@ -5,6 +5,7 @@ namespace App.Controls
 {
 public partial class ColorPicker: Control
 {
+partial void InitializeStyles(ColorPicker picker);
 private static Color[] palette;
 private int rows;
 private int columns;

@@ -8,6 +8,7 @@ namespace App.Drawing
 {
     public partial class DrawingCanvas : Control
     {
+        partial void Render();
         public Bitmap BackBuffer;
         Graphics bufferGraphics;
         Pen pen;

@@ -7,6 +7,7 @@ namespace App.Launching
 {
 	public partial class ProcessLauncher
 	{
+		partial void Initialize(ProcessLauncher launcher);
 		[DllImport("Coredll.dll", EntryPoint="CreateProcess")]
 		static extern IntPtr CreateProcess(string imageName, string commandLine, IntPtr processAttributes, IntPtr threadAttributes, int inheritHandles, int creationFlags, IntPtr environment, IntPtr currentDirectory, IntPtr startupInfo, ProcessInformation processInformation);
 		[DllImport("coredll.dll", EntryPoint="OpenProcess")]
@@ -15,6 +16,7 @@ namespace App.Launching
 		[StructLayout(LayoutKind.Sequential)]
 		private partial class ProcessInformation 
 		{
+			partial void Initialize(ProcessInformation information);
 			public IntPtr ProcessHandle; //un/signed long *32 bit
 			public IntPtr ThreadHandle; //un/signed long *32 bit
 			public int ProcessId; //un/signed long
@@ -56,6 +58,7 @@ namespace App.ScreenCapture
 
 	public partial class ScreenCapture2
 	{
+		partial void Initialize(ScreenCapture2 capture);
 		const int RESOLUTION = 2834;
 		const int TITLEBARHEIGHT = 64;
 		//Arguments for BitBlt

@@ -1,0 +1,43 @@
+using System.Drawing;
+using BufferedControls;
+using Launcher;
+using Surfaces;
+using Xunit;
+
+namespace Tests;
+
+public class LauncherTests
+{
+	[Fact]
+	public void StartShowsTheFourButtonsWithTheirLayersAfterTheSplash()
+	{
+		LauncherForm form = new LauncherForm();
+		form.Show();
+		DoubleBufferedControl start = Ui.Get<DoubleBufferedControl>(form, "startButton");
+		Assert.True(Ui.Pump(() => start.GetForegroundLayer() != null));
+		foreach (string name in new[] { "startButton", "helpButton", "aboutButton", "exitButton" })
+		{
+			DoubleBufferedControl button = Ui.Get<DoubleBufferedControl>(form, name);
+			Assert.IsType<Imaging.ImagingImage>(button.GetForegroundLayer());
+			Assert.NotNull(button.GetBackLayer());
+			Assert.NotNull(button.GetOverlayLayer());
+			Assert.Same(start.GetShadowLayer(), button.GetShadowLayer());
+			Assert.True(button.Visible);
+			// The foreground is painted at x = 2 * Level, level 1 on this screen.
+			Bitmap shot = new Bitmap(button.Width, button.Height);
+			button.DrawToBitmap(shot, new Rectangle(0, 0, button.Width, button.Height));
+			Assert.NotEqual(Color.Black.ToArgb(), shot.GetPixel(10, 10).ToArgb());
+			Assert.Equal(Color.Black.ToArgb(), shot.GetPixel(1, 30).ToArgb());
+		}
+		form.Close();
+	}
+
+	[Fact]
+	public void ExitClosesTheLauncher()
+	{
+		LauncherForm form = new LauncherForm();
+		form.Show();
+		Ui.Click(Ui.Get<DoubleBufferedControl>(form, "exitButton"));
+		Assert.True(form.IsDisposed);
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Windows.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests;
+
+/// <summary>Reaches the forms' private parts the way their own handlers do.</summary>
+static class Ui
+{
+	const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+	public static T Get<T>(object target, string field) =>
+		(T)target.GetType().GetField(field, All).GetValue(target);
+
+	public static object Call(object target, string method, params object[] args)
+	{
+		for (Type type = target.GetType(); type != null; type = type.BaseType)
+		{
+			foreach (MethodInfo m in type.GetMethods(All))
+				if (m.Name == method && m.GetParameters().Length == args.Length)
+					return m.Invoke(target, args);
+		}
+		throw new MissingMethodException(method);
+	}
+
+	/// <summary>Runs the message loop until done() holds or the time is up.</summary>
+	public static bool Pump(Func<bool> done, int milliseconds = 5000)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < milliseconds)
+		{
+			Application.DoEvents();
+			System.Threading.Thread.Sleep(10);
+		}
+		return done();
+	}
+
+	/// <summary>A click as the control raises it.</summary>
+	public static void Click(Control control) => Call(control, "OnClick", EventArgs.Empty);
+}
