@@ -1,5 +1,11 @@
 using System.Drawing;
+using System;
+using System.Windows.Forms;
+using AboutDialogs;
 using BufferedControls;
+using BufferedPaint;
+using g;
+using TrackBarDemo;
 using Launcher;
 using Surfaces;
 using Xunit;
@@ -39,5 +45,27 @@ public class LauncherTests
 		form.Show();
 		Ui.Click(Ui.Get<DoubleBufferedControl>(form, "exitButton"));
 		Assert.True(form.IsDisposed);
+	}
+
+	[Fact]
+	public void StartHelpAndAboutPlayTheirSoundAndOpenTheirScreen()
+	{
+		LauncherForm form = new LauncherForm();
+		form.Show();
+		Ui.Pump(() => Ui.Get<DoubleBufferedControl>(form, "startButton").GetForegroundLayer() != null);
+		var screens = new (string button, Type screen, Action<Form> close)[]
+		{
+			("startButton", typeof(MainForm), f => Ui.Get<MenuItem>(f, "menuItemClose").PerformClick()),
+			("helpButton", typeof(HelpDialog), f => Ui.Click(Ui.Get<BufferedControl>(f, "exitButton"))),
+			("aboutButton", typeof(AboutForm), f => Ui.Get<MenuItem>(f, "menuItemClose").PerformClick()),
+		};
+		foreach (var (button, screen, close) in screens)
+		{
+			Form shown = null;
+			Ui.WhileModal(() => Ui.Click(Ui.Get<DoubleBufferedControl>(form, button)), f => { shown = f; close(f); });
+			Assert.IsType(screen, shown);
+			Assert.True(form.Visible);
+		}
+		form.Close();
 	}
 }

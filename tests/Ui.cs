@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -40,4 +43,29 @@ static class Ui
 
 	/// <summary>A click as the control raises it.</summary>
 	public static void Click(Control control) => Call(control, "OnClick", EventArgs.Empty);
+
+	/// <summary>
+	/// Runs action, which opens a modal form, and hands that form to onShown once it shows.
+	/// onShown must close it; if it throws, the form is closed and the exception rethrown.
+	/// </summary>
+	public static void WhileModal(Action action, Action<Form> onShown)
+	{
+		HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+		Exception failure = null;
+		Timer timer = new Timer { Interval = 50 };
+		timer.Tick += (sender, e) =>
+		{
+			Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !seen.Contains(f) && f.Visible);
+			if (form == null)
+				return;
+			timer.Stop();
+			try { onShown(form); }
+			catch (Exception ex) { failure = ex; form.Close(); }
+		};
+		timer.Start();
+		try { action(); }
+		finally { timer.Dispose(); }
+		if (failure != null)
+			ExceptionDispatchInfo.Capture(failure).Throw();
+	}
 }

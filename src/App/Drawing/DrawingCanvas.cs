@@ -119,7 +119,6 @@ namespace App.Drawing
             surfaceGraphics.Clear(Color.Black);
             EnsureBackBuffer();
             e.Graphics.DrawImage(BackBuffer, 0, 0);
-            bufferGraphics.Dispose();
             base.OnPaint(e);
         }
 
@@ -264,13 +263,13 @@ namespace App.Drawing
                         continue;
                     }
                     int radius = penWidth - 1;
-                    bufferGraphics.DrawEllipse(this.pen, pts[i].X - radius, pts[i].Y - radius, 2 * radius, 2 * radius);
-                    bufferGraphics.FillEllipse(new SolidBrush(this.penColor), pts[i].X - radius, pts[i].Y - radius, 2 * radius, 2 * radius);
+                    bufferGraphics.DrawEllipse(p, pts[i].X - radius, pts[i].Y - radius, 2 * radius, 2 * radius);
+                    bufferGraphics.FillEllipse(new SolidBrush(colorRGB), pts[i].X - radius, pts[i].Y - radius, 2 * radius, 2 * radius);
                     if (pts[i].X == pts[i - 1].X && pts[i].Y == pts[i - 1].Y)
                         continue;
-                    bufferGraphics.DrawPolygon(pen, BuildArrowPoints(new Point(pts[i - 1].X, pts[i - 1].Y), new Point(pts[i].X,
+                    bufferGraphics.DrawPolygon(p, BuildArrowPoints(new Point(pts[i - 1].X, pts[i - 1].Y), new Point(pts[i].X,
                            pts[i].Y), radius, radius));
-                    bufferGraphics.FillPolygon(new SolidBrush(this.penColor),
+                    bufferGraphics.FillPolygon(new SolidBrush(colorRGB),
                         BuildArrowPoints(new Point(pts[i - 1].X, pts[i - 1].Y),
                         new Point(pts[i].X, pts[i].Y), radius, radius));
                 }
