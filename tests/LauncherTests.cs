@@ -14,6 +14,15 @@ namespace Tests;
 
 public class LauncherTests
 {
+	static readonly int Black = Color.Black.ToArgb();
+
+	static Bitmap Shot(Control control)
+	{
+		Bitmap shot = new Bitmap(control.Width, control.Height);
+		control.DrawToBitmap(shot, new Rectangle(0, 0, control.Width, control.Height));
+		return shot;
+	}
+
 	[Fact]
 	public void StartShowsTheFourButtonsWithTheirLayersAfterTheSplash()
 	{
@@ -29,11 +38,13 @@ public class LauncherTests
 			Assert.NotNull(button.GetOverlayLayer());
 			Assert.Same(start.GetShadowLayer(), button.GetShadowLayer());
 			Assert.True(button.Visible);
-			// The foreground is painted at x = 2 * Level, level 1 on this screen.
-			Bitmap shot = new Bitmap(button.Width, button.Height);
-			button.DrawToBitmap(shot, new Rectangle(0, 0, button.Width, button.Height));
-			Assert.NotEqual(Color.Black.ToArgb(), shot.GetPixel(10, 10).ToArgb());
-			Assert.Equal(Color.Black.ToArgb(), shot.GetPixel(1, 30).ToArgb());
+			// The foreground is painted at x = 2 * Level, level 1 on this screen; while pressed the
+			// shadow covers the whole button.
+			Assert.NotEqual(Black, Shot(button).GetPixel(10, 10).ToArgb());
+			Assert.Equal(Black, Shot(button).GetPixel(1, 30).ToArgb());
+			Ui.Call(button, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+			Assert.NotEqual(Black, Shot(button).GetPixel(1, 30).ToArgb());
+			Ui.Call(button, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
 		}
 		form.Close();
 	}

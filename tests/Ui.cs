@@ -13,6 +13,9 @@ namespace Tests;
 /// <summary>Reaches the forms' private parts the way their own handlers do.</summary>
 static class Ui
 {
+	// An exception in a message handler fails the test instead of opening Mono's error dialog.
+	static Ui() => Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+
 	const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
 	public static T Get<T>(object target, string field) =>
@@ -52,15 +55,22 @@ static class Ui
 	{
 		HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
 		Exception failure = null;
+		int handled = 0;
 		Timer timer = new Timer { Interval = 50 };
 		timer.Tick += (sender, e) =>
 		{
 			Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !seen.Contains(f) && f.Visible);
 			if (form == null)
 				return;
-			timer.Stop();
-			try { onShown(form); }
-			catch (Exception ex) { failure = ex; form.Close(); }
+			seen.Add(form);
+			try
+			{
+				// A second form, such as an error message, is closed and fails the test.
+				if (handled++ > 0)
+					throw new InvalidOperationException("unexpected form " + form.Text);
+				onShown(form);
+			}
+			catch (Exception ex) { failure = failure ?? ex; form.Close(); }
 		};
 		timer.Start();
 		try { action(); }
@@ -68,4 +78,21 @@ static class Ui
 		if (failure != null)
 			ExceptionDispatchInfo.Capture(failure).Throw();
 	}
+
+	/// <summary>Presses at the first point, moves through the rest and releases, pumping as it goes.</summary>
+	public static void Drag(Control control, params System.Drawing.Point[] points)
+	{
+		Call(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, points[0].X, points[0].Y, 0));
+		foreach (System.Drawing.Point point in points.Skip(1))
+		{
+			Call(control, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, point.X, point.Y, 0));
+			Pump(() => false, 20);
+		}
+		Call(control, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, points.Last().X, points.Last().Y, 0));
+		Pump(() => false, 50);
+	}
+
+	/// <summary>A horizontal line of points from x0 to x1 at y, 10 px apart.</summary>
+	public static System.Drawing.Point[] Line(int x0, int x1, int y) =>
+		Enumerable.Range(0, (x1 - x0) / 10 + 1).Select(i => new System.Drawing.Point(x0 + 10 * i, y)).ToArray();
 }
