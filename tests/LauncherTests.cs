@@ -7,7 +7,6 @@ using BufferedPaint;
 using g;
 using TrackBarDemo;
 using Launcher;
-using Surfaces;
 using Xunit;
 
 namespace Tests;
@@ -23,13 +22,20 @@ public class LauncherTests
 		return shot;
 	}
 
-	[Fact]
-	public void StartShowsTheFourButtonsWithTheirLayersAfterTheSplash()
+	/// <summary>Shows the launcher and waits out its splash, until the buttons have their layers.</summary>
+	static LauncherForm ShowLauncher()
 	{
 		LauncherForm form = new LauncherForm();
 		form.Show();
+		Assert.True(Ui.Pump(() => Ui.Get<DoubleBufferedControl>(form, "startButton").GetForegroundLayer() != null));
+		return form;
+	}
+
+	[Fact]
+	public void StartShowsTheFourButtonsWithTheirLayersAfterTheSplash()
+	{
+		LauncherForm form = ShowLauncher();
 		DoubleBufferedControl start = Ui.Get<DoubleBufferedControl>(form, "startButton");
-		Assert.True(Ui.Pump(() => start.GetForegroundLayer() != null));
 		foreach (string name in new[] { "startButton", "helpButton", "aboutButton", "exitButton" })
 		{
 			DoubleBufferedControl button = Ui.Get<DoubleBufferedControl>(form, name);
@@ -61,9 +67,7 @@ public class LauncherTests
 	[Fact]
 	public void StartHelpAndAboutPlayTheirSoundAndOpenTheirScreen()
 	{
-		LauncherForm form = new LauncherForm();
-		form.Show();
-		Ui.Pump(() => Ui.Get<DoubleBufferedControl>(form, "startButton").GetForegroundLayer() != null);
+		LauncherForm form = ShowLauncher();
 		var screens = new (string button, Type screen, Action<Form> close)[]
 		{
 			("startButton", typeof(MainForm), f => Ui.Get<MenuItem>(f, "menuItemClose").PerformClick()),

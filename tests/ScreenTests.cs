@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using AboutDialogs;
 using Sketch;
@@ -18,18 +17,8 @@ public class ScreenTests
 		Ui.WhileModal(() => form.ShowDialog(), shown =>
 		{
 			SketchCanvas canvas = Ui.Get<SketchCanvas>(shown, "sketchCanvas");
-			void Stroke(int y, int pause)
-			{
-				Ui.Call(canvas, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 20, y, 0));
-				foreach (Point point in Ui.Line(60, 180, y).Where((p, i) => i % 4 == 0))
-				{
-					System.Threading.Thread.Sleep(pause);
-					Ui.Call(canvas, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, point.X, point.Y, 0));
-				}
-				Ui.Call(canvas, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 180, y, 0));
-			}
-			Stroke(40, 10);
-			Stroke(120, 300);
+			Ui.Drag(canvas, Ui.Line(20, 180, 40).Where((p, i) => i % 4 == 0).ToArray(), 10);
+			Ui.Drag(canvas, Ui.Line(20, 180, 120).Where((p, i) => i % 4 == 0).ToArray(), 300);
 			Bitmap buffer = Ui.Get<Bitmap>(canvas, "buffer");
 			int Thickness(int y) => Enumerable.Range(y - 15, 30).Count(row => buffer.GetPixel(120, row).ToArgb() != Color.White.ToArgb());
 			Assert.True(Thickness(40) >= 1);

@@ -79,14 +79,14 @@ static class Ui
 			ExceptionDispatchInfo.Capture(failure).Throw();
 	}
 
-	/// <summary>Presses at the first point, moves through the rest and releases, pumping as it goes.</summary>
-	public static void Drag(Control control, params System.Drawing.Point[] points)
+	/// <summary>Presses at the first point, moves through the rest and releases, pumping pause ms after each move.</summary>
+	public static void Drag(Control control, System.Drawing.Point[] points, int pause = 20)
 	{
 		Call(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, points[0].X, points[0].Y, 0));
 		foreach (System.Drawing.Point point in points.Skip(1))
 		{
 			Call(control, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, point.X, point.Y, 0));
-			Pump(() => false, 20);
+			Pump(() => false, pause);
 		}
 		Call(control, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, points.Last().X, points.Last().Y, 0));
 		Pump(() => false, 50);
