@@ -92,6 +92,8 @@ public class PaintScreenTests : IDisposable
 		Ui.Drag(canvas, Ui.Line(20, 120, 150));
 		Ui.Click(Button("undoButton"));
 		Assert.Equal(new[] { Black, Red, White }, new[] { Pixel(60, 50), Pixel(60, 100), Pixel(60, 150) });
+		// The replay reaches each stroke's last point.
+		Assert.Equal(new[] { Black, Red }, new[] { Pixel(118, 50), Pixel(118, 100) });
 		Ui.Click(Button("undoButton"));
 		Assert.Equal(new[] { Black, White }, new[] { Pixel(60, 50), Pixel(60, 100) });
 		Ui.Click(Button("undoButton"));
@@ -112,6 +114,7 @@ public class PaintScreenTests : IDisposable
 	public void AnOpenedPictureIsTheBackgroundUnderTheNextStrokes()
 	{
 		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+		RuntimeState.Tag = Path.GetTempPath();
 		using (Bitmap picture = new Bitmap(8, 8))
 		{
 			using (Graphics graphics = Graphics.FromImage(picture))
@@ -128,11 +131,20 @@ public class PaintScreenTests : IDisposable
 		Assert.Equal(Black, Pixel(60, 50));
 		Assert.Equal(Color.Lime.ToArgb(), Pixel(60, 150));
 		Assert.Equal(Color.Lime.ToArgb(), Pixel(200, 250));
+		// A taller screen gives a buffer of the new size, the picture under the stroke again.
+		dialog.Height += 40;
+		Ui.Pump(() => false, 100);
+		Assert.Equal(canvas.ClientSize, canvas.BackBuffer.Size);
+		Assert.Equal(Color.Lime.ToArgb(), Pixel(200, canvas.Height - 30));
+		Assert.Equal(Black, Pixel(60, 50));
 	}
 
-	[Fact]
-	public void SaveWritesABitmapOfWhatTheCanvasShowedAndSaysWhere()
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)] // rows of 241 pixels are padded to four bytes
+	public void SaveWritesABitmapOfWhatTheCanvasShowedAndSaysWhere(int widen)
 	{
+		dialog.Width += widen;
 		string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + "/";
 		Directory.CreateDirectory(folder);
 		RuntimeState.Tag = folder;

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using AboutDialogs;
@@ -14,17 +15,29 @@ public class ScreenTests
 	public void SketchStrokesAppearWiderForSlowLongMovesAndTheMenuClosesIt()
 	{
 		MainForm form = new MainForm();
-		Ui.WhileModal(() => form.ShowDialog(), shown =>
+		// Under a culture that writes a decimal comma the stroke times are still recorded with a point.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
 		{
-			SketchCanvas canvas = Ui.Get<SketchCanvas>(shown, "sketchCanvas");
-			Ui.Drag(canvas, Ui.Line(20, 180, 40).Where((p, i) => i % 4 == 0).ToArray(), 10);
-			Ui.Drag(canvas, Ui.Line(20, 180, 120).Where((p, i) => i % 4 == 0).ToArray(), 300);
-			Bitmap buffer = Ui.Get<Bitmap>(canvas, "buffer");
-			int Thickness(int y) => Enumerable.Range(y - 15, 30).Count(row => buffer.GetPixel(120, row).ToArgb() != Color.White.ToArgb());
-			Assert.True(Thickness(40) >= 1);
-			Assert.True(Thickness(120) >= Thickness(40) + 3);
-			Ui.Get<MenuItem>(shown, "menuItemClose").PerformClick();
-		});
+			Ui.WhileModal(() => form.ShowDialog(), shown =>
+			{
+				SketchCanvas canvas = Ui.Get<SketchCanvas>(shown, "sketchCanvas");
+				Ui.Drag(canvas, Ui.Line(20, 180, 40).Where((p, i) => i % 4 == 0).ToArray(), 10);
+				Ui.Drag(canvas, Ui.Line(20, 180, 120).Where((p, i) => i % 4 == 0).ToArray(), 300);
+				Bitmap buffer = Ui.Get<Bitmap>(canvas, "buffer");
+				int Thickness(int y) => Enumerable.Range(y - 15, 30).Count(row => buffer.GetPixel(120, row).ToArgb() != Color.White.ToArgb());
+				Assert.True(Thickness(40) >= 1);
+				Assert.True(Thickness(120) >= Thickness(40) + 3);
+				Assert.Contains(".", canvas.Status);
+				Assert.DoesNotContain(",", canvas.Status);
+				Ui.Get<MenuItem>(shown, "menuItemClose").PerformClick();
+			});
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Equal(DialogResult.Cancel, form.DialogResult);
 	}
 

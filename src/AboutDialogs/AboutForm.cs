@@ -78,7 +78,8 @@ namespace AboutDialogs
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(AboutForm));
-            timer = new Timer();
+            components = new Container();
+            timer = new Timer(components);
             labelVersion = new Label();
             labelVersionTitle = new Label();
             labelDescription = new Label();

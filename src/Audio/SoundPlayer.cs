@@ -10,8 +10,12 @@ public partial class SoundPlayer
 
 	private string fileName;
 
+	// The sound being played from memory stays pinned until the next one starts, since
+	// asynchronous playback reads it after PlaySound returns.
+	private static GCHandle playing;
+
 	[DllImport("CoreDll.DLL", EntryPoint = "PlaySound", SetLastError = true)]
-	private extern static int PlaySoundData(byte[] sound, IntPtr module, int flags);
+	private extern static int PlaySoundData(IntPtr sound, IntPtr module, int flags);
 	[DllImport("CoreDll.DLL", EntryPoint = "PlaySound", SetLastError = true)]
 	private extern static int PlaySoundFile(string sound, IntPtr module, int flags);
 	public SoundPlayer(string file)
@@ -24,7 +28,10 @@ public partial class SoundPlayer
 		my(this);
 		// The stream must report its Length.
 		soundData = new byte[GetStreamLength(stream)];
-		ReadStream(stream, soundData, 0, (int)GetStreamLength(stream));
+		int read = 0;
+		int count;
+		while (read < soundData.Length && (count = ReadStream(stream, soundData, read, soundData.Length - read)) > 0)
+			read += count;
 	}
 	public SoundPlayer(byte[] data)
 	{
@@ -36,8 +43,12 @@ public partial class SoundPlayer
 		if (fileName == null)
 		{
 			// 5 is SND_ASYNC | SND_MEMORY, so this returns at once and plays soundData as an
-			// in-memory image.
-			PlaySoundData(soundData, IntPtr.Zero, 5);
+			// in-memory image. A new sound stops the one before, whose data is then unpinned.
+			GCHandle previous = playing;
+			playing = GCHandle.Alloc(soundData, GCHandleType.Pinned);
+			PlaySoundData(playing.AddrOfPinnedObject(), IntPtr.Zero, 5);
+			if (previous.IsAllocated)
+				previous.Free();
 			return;
 		}
 		// 131073 is SND_FILENAME | SND_ASYNC: play the named file without waiting.

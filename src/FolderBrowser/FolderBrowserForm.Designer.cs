@@ -112,8 +112,10 @@ namespace FolderBrowser {
                     node.SelectedImageIndex=0;
                     LoadFiles(directory,node);
                 }
+            } catch (System.Exception ex) {
+                System.Windows.Forms.MessageBox.Show(ex.Message, Configuration.RuntimeState.Label);
+            } finally {
                 folderTreeView.EndUpdate();
-            } catch {
             }
         }
         private void LoadFiles(System.IO.DirectoryInfo directory,System.Windows.Forms.TreeNode parentNode) {

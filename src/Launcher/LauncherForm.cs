@@ -183,6 +183,7 @@ namespace Launcher
             this.playInBackground(StringResources.alr(3636));
             AboutForm aboutForm = new AboutForm();
             aboutForm.ShowDialog();
+            aboutForm.Dispose();
         }
 
         protected override void Dispose(bool disposing)

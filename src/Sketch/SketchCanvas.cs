@@ -67,7 +67,9 @@ namespace Sketch
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RecordStroke(int x, int y, double elapsed)
 		{
-			AppendCommand(CommandStroke, ConcatParts(new object[] { x, StringResources.alr(3984), y, StringResources.alr(3990), elapsed }));
+			// The time is written with a point whatever the culture, because playback splits the
+			// fields at commas and reads them back the same way.
+			AppendCommand(CommandStroke, ConcatParts(new object[] { x, StringResources.alr(3984), y, StringResources.alr(3990), elapsed.ToString(System.Globalization.CultureInfo.InvariantCulture) }));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RecordLineWidth(int width)
@@ -408,14 +410,16 @@ namespace Sketch
 			{
 				width = lastWidth / 2d;
 			}
+			SolidBrush brush = new SolidBrush(GetForeColor(this));
 			// A zero-length segment is skipped because BuildStrokePolygon divides by the length.
 			if (x != lastPoint.X || y != lastPoint.Y)
 			{
-				FillPolygon2(bufferGraphics, new SolidBrush(GetForeColor(this)), BuildStrokePolygon(new Point(lastPoint.X, lastPoint.Y), new Point(x, y), lastWidth, width));
+				FillPolygon2(bufferGraphics, brush, BuildStrokePolygon(new Point(lastPoint.X, lastPoint.Y), new Point(x, y), lastWidth, width));
 			}
 			int radius = (int)RoundValue(width);
 			// The cap is drawn at the previous point with the new width before lastPoint moves on.
-			FillCircle(bufferGraphics, new SolidBrush(GetForeColor(this)), lastPoint.X - radius, lastPoint.Y - radius, 2 * radius, 2 * radius);
+			FillCircle(bufferGraphics, brush, lastPoint.X - radius, lastPoint.Y - radius, 2 * radius, 2 * radius);
+			brush.Dispose();
 			lastPoint.X = x;
 			lastPoint.Y = y;
 			lastWidth = width;
@@ -449,9 +453,15 @@ namespace Sketch
 			{
 				return;
 			}
-			// The bitmap is remade only when the size differs, and its contents are not copied.
+			// The bitmap is remade only when the size differs, and its contents are not copied. The
+			// old bitmap and its Graphics are released.
 			if (buffer == null || GetImageWidth(buffer) != width || GetImageHeight(buffer) != height)
 			{
+				if (buffer != null)
+				{
+					bufferGraphics.Dispose();
+					buffer.Dispose();
+				}
 				buffer = new Bitmap(width, height);
 				bufferGraphics = (Graphics)CreateGraphicsFromImage(buffer);
 			}
@@ -510,7 +520,7 @@ namespace Sketch
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static double ParseDouble(object text)
 		{
-			return System.Convert.ToDouble((string)text);
+			return System.Convert.ToDouble((string)text, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void InvalidateControl(object control)

@@ -99,14 +99,14 @@ namespace g
 				this.widthPanel.Hide();
 				this.colorPicker.Hide();
 				this.PlaySound(StringResources.alr(1992));
-				// The file name comes from the current time. Any failure here is dropped with no
-				// message.
+				// The file name comes from the current time. A failure is shown in a message.
 				string fileName = string.Format(StringResources.alr(2004), DateTime.Now) + StringResources.alr(2044);
 				ScreenCapture2.SaveToFile(this.canvasPanel, RuntimeState.Tag + fileName);
 				MessageBox.Show(StringResources.alr(2064) + RuntimeState.Tag + fileName + StringResources.alr(2070), RuntimeState.Label);
 			}
-			catch
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message, StringResources.alr(2436));
 			}
 		}
 		private void OnUndoClick(object sender, EventArgs e)
@@ -187,6 +187,8 @@ namespace g
 			{
 				FolderBrowserForm dialog = new FolderBrowserForm();
 				dialog.ShowDialog();
+				// Its result and selected path can still be read once it is disposed.
+				dialog.Dispose();
 				// Only a Yes result loads a picture. Cancel or closing the dialog leaves the
 				// canvas as it is.
 				if (dialog.DialogResult != DialogResult.Yes)

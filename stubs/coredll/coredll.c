@@ -3,7 +3,7 @@
  * It exports only what the program calls, with the signatures the program declares.
  *
  * PlaySound and CreateProcess are device services: each only writes one line to stderr saying
- * what it was asked and returns TRUE. The GDI calls that ScreenCapture2 makes do the real work
+ * what it was asked and returns TRUE; CloseHandle has nothing to close. The GDI calls that ScreenCapture2 makes do the real work
  * over X11: a window DC reads a window's pixels with XGetImage, and a memory DC holds a DIB.
  */
 #include <stdint.h>
@@ -97,6 +97,12 @@ intptr_t CreateProcess(const char *image_name, const char *command_line, void *p
 	return 1;
 }
 
+/* No process is started, so there is no handle to close. */
+int CloseHandle(void *handle)
+{
+	return handle != NULL;
+}
+
 /* The window that holds mouse capture, as Mono's XplatUI.GrabInfo tells it. */
 intptr_t GetCapture(void)
 {
@@ -134,8 +140,9 @@ void *GetDC(intptr_t hwnd)
 	return dc;
 }
 
-void ReleaseDC(DeviceContext *dc)
+void ReleaseDC(intptr_t hwnd, DeviceContext *dc)
 {
+	(void)hwnd;
 	free(dc);
 }
 

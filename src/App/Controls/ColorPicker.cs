@@ -174,6 +174,8 @@ SelectIndex(HitTestIndex(e.X,e.Y));
 protected int HitTestIndex(int X,int Y)
 {
 int col=X*columns/gridWidth;
+// The border strip right of the grid belongs to the last column.
+if(col>=columns) col=columns-1;
 int row=Y*rows/gridHeight;
 return row*columns+col;
 }

@@ -115,6 +115,8 @@ namespace App.Drawing
             {
                 this.surfaceBitmap = new Bitmap(ClientSize.Width, ClientSize.Height);
             }
+            if (surfaceGraphics != null)
+                surfaceGraphics.Dispose();
             surfaceGraphics = Graphics.FromImage(surfaceBitmap);
             surfaceGraphics.Clear(Color.Black);
             EnsureBackBuffer();
@@ -184,18 +186,20 @@ namespace App.Drawing
                 // the same half-width joins it to the previous point, so fast moves leave no gaps
                 // between discs.
                 int radius = penWidth - 1;
+                SolidBrush brush = new SolidBrush(this.penColor);
                 bufferGraphics.DrawEllipse(this.pen, e.X - radius, e.Y - radius, 2 * radius, 2 * radius);
-                bufferGraphics.FillEllipse(new SolidBrush(this.penColor),
+                bufferGraphics.FillEllipse(brush,
                     (e.X - radius), (e.Y - radius), (2 * radius), (2 * radius));
                 // Equal points would give BuildArrowPoints a zero length, so the band is drawn
                 // only after real movement.
                 if (e.X != lastPoint.X || e.Y != lastPoint.Y)
                 {
                     bufferGraphics.DrawPolygon(this.pen, BuildArrowPoints(new Point(lastPoint.X, lastPoint.Y), new Point(e.X, e.Y), radius, radius));
-                    bufferGraphics.FillPolygon(new SolidBrush(this.penColor),
+                    bufferGraphics.FillPolygon(brush,
                         BuildArrowPoints(new Point(lastPoint.X, lastPoint.Y),
                         new Point(e.X, e.Y), radius, radius));
                 }
+                brush.Dispose();
             }
             lastPoint.X = e.X;
             lastPoint.Y = e.Y;
@@ -249,10 +253,15 @@ namespace App.Drawing
                 Color colorRGB = Color.FromArgb(Convert.ToInt16(rgb[1]),
                                       Convert.ToInt16(rgb[2]), Convert.ToInt16(rgb[3]));
                 Pen p = new Pen(colorRGB);
+                SolidBrush brush = new SolidBrush(colorRGB);
                 p.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
                 if (pts.Length <= 1)
+                {
+                    p.Dispose();
+                    brush.Dispose();
                     continue;
-                for (int i = 1; i < pts.Length - 1; i++)
+                }
+                for (int i = 1; i < pts.Length; i++)
                 {
                     // Points at (0,0) are treated as gaps and their segments are skipped.
                     if (pts[i - 1] == origin || pts[i] == origin)
@@ -264,17 +273,19 @@ namespace App.Drawing
                     }
                     int radius = penWidth - 1;
                     bufferGraphics.DrawEllipse(p, pts[i].X - radius, pts[i].Y - radius, 2 * radius, 2 * radius);
-                    bufferGraphics.FillEllipse(new SolidBrush(colorRGB), pts[i].X - radius, pts[i].Y - radius, 2 * radius, 2 * radius);
+                    bufferGraphics.FillEllipse(brush, pts[i].X - radius, pts[i].Y - radius, 2 * radius, 2 * radius);
                     if (pts[i].X == pts[i - 1].X && pts[i].Y == pts[i - 1].Y)
                         continue;
                     bufferGraphics.DrawPolygon(p, BuildArrowPoints(new Point(pts[i - 1].X, pts[i - 1].Y), new Point(pts[i].X,
                            pts[i].Y), radius, radius));
-                    bufferGraphics.FillPolygon(new SolidBrush(colorRGB),
+                    bufferGraphics.FillPolygon(brush,
                         BuildArrowPoints(new Point(pts[i - 1].X, pts[i - 1].Y),
                         new Point(pts[i].X, pts[i].Y), radius, radius));
                 }
-                lastPoint.X = pts[pts.Length - 2].X;
-                lastPoint.Y = pts[pts.Length - 2].Y;
+                p.Dispose();
+                brush.Dispose();
+                lastPoint.X = pts[pts.Length - 1].X;
+                lastPoint.Y = pts[pts.Length - 1].Y;
             }
             Invalidate();
         }
@@ -310,6 +321,8 @@ namespace App.Drawing
         private void EnsureBackBuffer()
         {
             // The pen is rebuilt on every call so that a new pen colour is used on the next draw.
+            if (pen != null)
+                pen.Dispose();
             pen = new System.Drawing.Pen(penColor);
             // The buffer is rebuilt whenever the control size no longer matches it.
             if (BackBuffer == null || BackBuffer.Width != Width || BackBuffer.Height != Height)
@@ -322,8 +335,16 @@ namespace App.Drawing
         {
             if (surface != null)
             {
-                // The surface paints into surfaceBitmap through a device context. ReleaseHdc must
-                // come before that Graphics is used again.
+                // Both bitmaps are made, or remade at the control's size, before the surface
+                // paints into surfaceBitmap through a device context. ReleaseHdc must come before
+                // that Graphics is used again.
+                if (surfaceGraphics == null || BackBuffer == null || BackBuffer.Size != ClientSize)
+                {
+                    this.BackBuffer = new Bitmap(ClientSize.Width, ClientSize.Height);
+                    this.bufferGraphics = Graphics.FromImage(this.BackBuffer);
+                    this.surfaceBitmap = new Bitmap(ClientSize.Width, ClientSize.Height);
+                    this.surfaceGraphics = Graphics.FromImage(this.surfaceBitmap);
+                }
                 IntPtr hdc = surfaceGraphics.GetHdc();
                 Rectangle rect = new Rectangle(0, 0, ((ClientSize).Width), (ClientSize).Height);
                 surface.Paint(hdc, ref rect, IntPtr.Zero);
@@ -336,7 +357,11 @@ namespace App.Drawing
             }
 
             // Without a surface, the buffer is cleared to BackColor and given a 1-pixel black
-            // border.
+            // border. The old buffer and its Graphics are released first.
+            if (this.bufferGraphics != null)
+                this.bufferGraphics.Dispose();
+            if (this.BackBuffer != null)
+                this.BackBuffer.Dispose();
             this.BackBuffer = new Bitmap(ClientSize.Width, ClientSize.Height);
             this.bufferGraphics = Graphics.FromImage(this.BackBuffer);
             bufferGraphics.Clear(BackColor);
@@ -347,6 +372,7 @@ namespace App.Drawing
 
             border.Height = border.Height - 1;
             bufferGraphics.DrawRectangle(p, border);
+            p.Dispose();
         }
 
         private void OnChanged()

@@ -12,6 +12,8 @@ namespace App.Launching
 		static extern IntPtr CreateProcess(string imageName, string commandLine, IntPtr processAttributes, IntPtr threadAttributes, int inheritHandles, int creationFlags, IntPtr environment, IntPtr currentDirectory, IntPtr startupInfo, ProcessInformation processInformation);
 		[DllImport("coredll.dll", EntryPoint="OpenProcess")]
 		public static extern IntPtr OpenProcess(int desiredAccess, int inheritHandle, int processId);
+		[DllImport("coredll.dll", EntryPoint="CloseHandle")]
+		static extern int CloseHandle(IntPtr handle);
 		
 		[StructLayout(LayoutKind.Sequential)]
 		private partial class ProcessInformation 
@@ -42,8 +44,11 @@ namespace App.Launching
 		{
 			ProcessInformation info = new ProcessInformation();
 			// No creation flags and no optional arguments are passed. Nothing waits on the new
-			// process.
-			return CreateProcess((string)imageName, (string)arguments, IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, info);
+			// process, so the handles it returns are closed at once.
+			IntPtr result = CreateProcess((string)imageName, (string)arguments, IntPtr.Zero, IntPtr.Zero, 0, 0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, info);
+			CloseHandle(info.ProcessHandle);
+			CloseHandle(info.ThreadHandle);
+			return result;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -140,7 +145,8 @@ namespace App.ScreenCapture
 		//Releases control over the device context
 		[DllImport("coredll.dll")]
 		static extern void ReleaseDC(
-			IntPtr hwnd);
+			IntPtr hwnd,
+			IntPtr hdc);
 		//Frees the device context
 		[DllImport("coredll.dll")]
 		static extern void DeleteDC(
@@ -193,9 +199,15 @@ namespace App.ScreenCapture
 			byte[] data = CapturePicture(c);
 			// FileMode.Create replaces any existing file.
 			FileStream fs = new FileStream((string)fn, FileMode.Create);
-			WriteToStream(fs, data, 0, data.Length);
-			FlushStream(fs);
-			CloseStream(fs);
+			try
+			{
+				WriteToStream(fs, data, 0, data.Length);
+				FlushStream(fs);
+			}
+			finally
+			{
+				CloseStream(fs);
+			}
 		}
 
 		///<summary>Captures the image of a control into a byte array.</summary>
@@ -220,8 +232,9 @@ namespace App.ScreenCapture
 			bi.Height = GetControlHeight(c);
 			bi.Width = GetControlWidth(c);
 			bi.Planes = 1;
-			// Three bytes per pixel. For example, 240 x 320 gives 230400 bytes.
-			int rl = bi.Height * bi.Width * bi.BitCount / 8;
+			// Three bytes per pixel, each row padded to a multiple of four bytes. For example,
+			// 240 x 320 gives 230400 bytes, and 241 x 320 gives 724 x 320 = 231680.
+			int rl = bi.Height * ((bi.Width * bi.BitCount + 31) / 32 * 4);
 			bi.ImageSize = rl;
 			// 2834 pixels per meter is about 72 dots per inch (2834 x 0.0254).
 			bi.XPixelsPerMeter = RESOLUTION;
@@ -271,7 +284,8 @@ namespace App.ScreenCapture
 			// cannot delete a bitmap while it is still selected.
 			DeleteObject(SelectObject(memdc, objd));
 			DeleteDC(memdc);
-			ReleaseDC(hdc);
+			ReleaseDC(hwnd, hdc);
+			LocalFree(pbi);
 			return picbytes;
 		}
 		
@@ -296,8 +310,9 @@ namespace App.ScreenCapture
 			bi.Height = GetScreenBounds(GetPrimaryScreen()).Height;
 			bi.Width = GetScreenBounds(GetPrimaryScreen()).Width;
 			bi.Planes = 1;
-			// Same as the control capture: three bytes per pixel, e.g. 240 x 320 gives 230400.
-			int strlen = bi.Height * bi.Width * bi.BitCount / 8;
+			// Same as the control capture: three bytes per pixel in rows padded to four bytes,
+			// e.g. 240 x 320 gives 230400.
+			int strlen = bi.Height * ((bi.Width * bi.BitCount + 31) / 32 * 4);
 			bi.ImageSize = strlen;
 			bi.XPixelsPerMeter = RESOLUTION;
 			bi.YPixelsPerMeter = RESOLUTION;
@@ -332,7 +347,8 @@ namespace App.ScreenCapture
 			// The bitmap is deselected before it is deleted, as in CapturePicture.
 			DeleteObject(SelectObject(memdc, objdest));
 			DeleteDC(memdc);
-			ReleaseDC(hdc);
+			ReleaseDC(IntPtr.Zero, hdc);
+			LocalFree(pbi);
 			return picbytes;
 		}
 
