@@ -3,8 +3,9 @@
  * It exports only what the program calls, with the signatures the program declares.
  *
  * PlaySound and CreateProcess are device services: each only writes one line to stderr saying
- * what it was asked and returns TRUE; CloseHandle has nothing to close. The GDI calls that ScreenCapture2 makes do the real work
- * over X11: a window DC reads a window's pixels with XGetImage, and a memory DC holds a DIB.
+ * what it was asked and returns TRUE, so CloseHandle has nothing to close. The GDI calls that
+ * ScreenCapture2 makes do the real work over X11: a window DC reads a window's pixels with
+ * XGetImage, and a memory DC holds a DIB.
  */
 #include <stdint.h>
 #include <stdio.h>
