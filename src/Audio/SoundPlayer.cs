@@ -14,9 +14,9 @@ public partial class SoundPlayer
 	// asynchronous playback reads it after PlaySound returns.
 	private static GCHandle playing;
 
-	[DllImport("CoreDll.DLL", EntryPoint = "PlaySound", SetLastError = true)]
+	[DllImport("coredll.dll", EntryPoint = "PlaySound", SetLastError = true)]
 	private extern static int PlaySoundData(IntPtr sound, IntPtr module, int flags);
-	[DllImport("CoreDll.DLL", EntryPoint = "PlaySound", SetLastError = true)]
+	[DllImport("coredll.dll", EntryPoint = "PlaySound", SetLastError = true)]
 	private extern static int PlaySoundFile(string sound, IntPtr module, int flags);
 	public SoundPlayer(string file)
 	{

@@ -8,7 +8,7 @@ namespace App.Launching
 	public partial class ProcessLauncher
 	{
 		partial void Initialize(ProcessLauncher launcher);
-		[DllImport("Coredll.dll", EntryPoint="CreateProcess")]
+		[DllImport("coredll.dll", EntryPoint="CreateProcess")]
 		static extern IntPtr CreateProcess(string imageName, string commandLine, IntPtr processAttributes, IntPtr threadAttributes, int inheritHandles, int creationFlags, IntPtr environment, IntPtr currentDirectory, IntPtr startupInfo, ProcessInformation processInformation);
 		[DllImport("coredll.dll", EntryPoint="OpenProcess")]
 		public static extern IntPtr OpenProcess(int desiredAccess, int inheritHandle, int processId);
