@@ -1,5 +1,4 @@
 using System;
-using GBeauty = System.Drawing;
 using System.Runtime.InteropServices;
 
 namespace Metrics

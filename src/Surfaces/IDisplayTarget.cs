@@ -1,6 +1,5 @@
 using System;
-
-using GBeauty = System.Drawing;
+using System.Drawing;
 using System.Runtime.InteropServices;
 
 namespace Surfaces
@@ -16,7 +15,7 @@ namespace Surfaces
     public interface IDisplayTarget
     {
         uint GetSize(
-                [Out] out GBeauty.Size size);
+                [Out] out Size size);
 
         uint GetMetrics(
                 out Metrics.MetricsInfo desc);
@@ -26,7 +25,7 @@ namespace Surfaces
 
         uint Paint(
                 nint value,
-            ref GBeauty.Rectangle selection,
+            ref Rectangle selection,
                 nint lockObject);
 
         uint Present();
