@@ -16,7 +16,7 @@ public partial class RuntimeState
 	/// Defaults set once before first use: switch off, level 2.
 	/// </summary>
 	static RuntimeState() {
-		Label = Resources2.StringResources.alr(1888);
+		Label = Resources.StringResources.GetString(1888);
 		Tag = "";
 		Level = 2;
 		IsEnabled = false;

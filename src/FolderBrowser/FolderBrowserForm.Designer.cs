@@ -30,17 +30,17 @@ namespace FolderBrowser {
                     this.selectMenuItem,
                     this.cancelMenuItem});
             // MenuItem1
-            this.selectMenuItem.Text = Resources2.StringResources.alr(3074);
+            this.selectMenuItem.Text = Resources.StringResources.GetString(3074);
             this.selectMenuItem.Click += new System.EventHandler(this.SelectMenuItem_Click);
             // MenuItem2
-            this.cancelMenuItem.Text = Resources2.StringResources.alr(3082);
+            this.cancelMenuItem.Text = Resources.StringResources.GetString(3082);
             this.cancelMenuItem.Click += new System.EventHandler(this.CancelMenuItem_Click);
             // TreeView1
             this.folderTreeView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.folderTreeView.ImageIndex = 0;
             this.folderTreeView.ImageList = this.imageList;
             this.folderTreeView.Location = new System.Drawing.Point(0, 0);
-            this.folderTreeView.Name = Resources2.StringResources.alr(3090);
+            this.folderTreeView.Name = Resources.StringResources.GetString(3090);
             this.folderTreeView.SelectedImageIndex = 0;
             this.folderTreeView.Size = new System.Drawing.Size(240, 268);
             this.folderTreeView.TabIndex = 0;
@@ -54,8 +54,8 @@ namespace FolderBrowser {
             this.ClientSize = new System.Drawing.Size(240, 268);
             this.Controls.Add(this.folderTreeView);
             this.Menu = this.mainMenu;
-            this.Name = Resources2.StringResources.alr(3112);
-            this.Text = Resources2.StringResources.alr(3134);
+            this.Name = Resources.StringResources.GetString(3112);
+            this.Text = Resources.StringResources.GetString(3134);
             this.Load += new System.EventHandler(this.FolderBrowserForm_Load);
             this.ResumeLayout(false);
         }
@@ -106,7 +106,7 @@ namespace FolderBrowser {
                     directory=directories[index];
                     node=new System.Windows.Forms.TreeNode();
                     node.Text=directory.Name;
-                    node.Tag=Resources2.StringResources.alr(3146);
+                    node.Tag=Resources.StringResources.GetString(3146);
                     folderTreeView.Nodes.Add(node);
                     node.ImageIndex=0;
                     node.SelectedImageIndex=0;
@@ -127,7 +127,7 @@ namespace FolderBrowser {
                 files=directory.GetFiles();
                 for (index=0; index<files.Length; index++) {
                     file=files[index];
-                    if ((file.Extension.ToUpper()).Equals(Resources2.StringResources.alr(3152))) {
+                    if ((file.Extension.ToUpper()).Equals(Resources.StringResources.GetString(3152))) {
                         fileNode=new System.Windows.Forms.TreeNode();
                         fileNode.Text=file.Name;
                         fileNode.Tag=file.FullName;

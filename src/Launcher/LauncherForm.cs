@@ -11,7 +11,7 @@ using Configuration;
 using g;
 using Interop;
 using j;
-using Resources2;
+using Resources;
 using Surfaces;
 using TrackBarDemo;
 
@@ -64,7 +64,7 @@ namespace Launcher
             {
                 Assembly mn_oAssembly = Assembly.GetExecutingAssembly();
                 MemoryStream mn_oMem = new MemoryStream();
-                mn_oAssembly.GetManifestResourceStream(StringResources.alr(3182) + sName + StringResources.alr(3216)).CopyTo(mn_oMem);
+                mn_oAssembly.GetManifestResourceStream(StringResources.GetString(3182) + sName + StringResources.GetString(3216)).CopyTo(mn_oMem);
                 // GetBuffer can be longer than the stream, so the real length is passed
                 // separately.
                 mn_byte = mn_oMem.GetBuffer();
@@ -85,7 +85,7 @@ namespace Launcher
             // No catch here: a missing resource throws into the click handler.
             Assembly mn_oAssembly = Assembly.GetExecutingAssembly();
             MemoryStream mn_oMem = new MemoryStream();
-            mn_oAssembly.GetManifestResourceStream(StringResources.alr(3228) + sName + StringResources.alr(3262)).CopyTo(mn_oMem);
+            mn_oAssembly.GetManifestResourceStream(StringResources.GetString(3228) + sName + StringResources.GetString(3262)).CopyTo(mn_oMem);
             byte[] mn_pbyte = mn_oMem.GetBuffer();
             SoundPlayer mn_oPlayer = new SoundPlayer(mn_pbyte);
             mn_oPlayer.Play();
@@ -115,7 +115,7 @@ namespace Launcher
                 }
             }
 
-            RuntimeState.Tag = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + StringResources.alr(3274);
+            RuntimeState.Tag = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + StringResources.GetString(3274);
 
             // The form is still maximized here, so this tests the maximized size, in either
             // orientation.
@@ -128,26 +128,26 @@ namespace Launcher
             outputMnemonic = new Imaging.ImagingFactory();
 
             // One shadow layer is shared by all four buttons.
-            IDisplayTarget shadow_output = this.getOutputByString(StringResources.alr(3356));
+            IDisplayTarget shadow_output = this.getOutputByString(StringResources.GetString(3356));
 
-            startButton.SetForegroundLayer(this.getOutputByString(StringResources.alr(3374)));
-            startButton.SetBackLayer(this.getOutputByString(StringResources.alr(3388)));
-            startButton.SetOverlayLayer(this.getOutputByString(StringResources.alr(3408)));
+            startButton.SetForegroundLayer(this.getOutputByString(StringResources.GetString(3374)));
+            startButton.SetBackLayer(this.getOutputByString(StringResources.GetString(3388)));
+            startButton.SetOverlayLayer(this.getOutputByString(StringResources.GetString(3408)));
             startButton.SetShadowLayer(shadow_output);
 
-            helpButton.SetForegroundLayer(this.getOutputByString(StringResources.alr(3428)));
-            helpButton.SetBackLayer(this.getOutputByString(StringResources.alr(3444)));
-            helpButton.SetOverlayLayer(this.getOutputByString(StringResources.alr(3466)));
+            helpButton.SetForegroundLayer(this.getOutputByString(StringResources.GetString(3428)));
+            helpButton.SetBackLayer(this.getOutputByString(StringResources.GetString(3444)));
+            helpButton.SetOverlayLayer(this.getOutputByString(StringResources.GetString(3466)));
             helpButton.SetShadowLayer(shadow_output);
 
-            exitButton.SetForegroundLayer(this.getOutputByString(StringResources.alr(3488)));
-            exitButton.SetBackLayer(this.getOutputByString(StringResources.alr(3504)));
-            exitButton.SetOverlayLayer(this.getOutputByString(StringResources.alr(3526)));
+            exitButton.SetForegroundLayer(this.getOutputByString(StringResources.GetString(3488)));
+            exitButton.SetBackLayer(this.getOutputByString(StringResources.GetString(3504)));
+            exitButton.SetOverlayLayer(this.getOutputByString(StringResources.GetString(3526)));
             exitButton.SetShadowLayer(shadow_output);
 
-            aboutButton.SetForegroundLayer(this.getOutputByString(StringResources.alr(3548)));
-            aboutButton.SetBackLayer(this.getOutputByString(StringResources.alr(3564)));
-            aboutButton.SetOverlayLayer(this.getOutputByString(StringResources.alr(3586)));
+            aboutButton.SetForegroundLayer(this.getOutputByString(StringResources.GetString(3548)));
+            aboutButton.SetBackLayer(this.getOutputByString(StringResources.GetString(3564)));
+            aboutButton.SetOverlayLayer(this.getOutputByString(StringResources.GetString(3586)));
             aboutButton.SetShadowLayer(shadow_output);
 
             this.pictureBox1.Hide();
@@ -158,14 +158,14 @@ namespace Launcher
 
         private void OnClickStart(object sender, System.EventArgs e)
         {
-            this.playInBackground(StringResources.alr(3608));
+            this.playInBackground(StringResources.GetString(3608));
             MainForm sMainForm = new MainForm();
             sMainForm.ShowDialog();
         }
 
         private void OnClickHelp(object sender, System.EventArgs e)
         {
-            this.playInBackground(StringResources.alr(3622));
+            this.playInBackground(StringResources.GetString(3622));
             HelpDialog helpDialog = new HelpDialog();
             helpDialog.ShowDialog();
         }
@@ -180,7 +180,7 @@ namespace Launcher
 
         private void OnClickAbout(object sender, System.EventArgs e)
         {
-            this.playInBackground(StringResources.alr(3636));
+            this.playInBackground(StringResources.GetString(3636));
             AboutForm aboutForm = new AboutForm();
             aboutForm.ShowDialog();
             aboutForm.Dispose();
@@ -209,9 +209,9 @@ namespace Launcher
             // pictureBox1
             // 
             this.pictureBox1.BackColor = Color.Black;
-            this.pictureBox1.Image = (Image)resources.GetObject(StringResources.alr(3650));
+            this.pictureBox1.Image = (Image)resources.GetObject(StringResources.GetString(3650));
             this.pictureBox1.Location = new Point(70, 135);
-            this.pictureBox1.Name = StringResources.alr(3688);
+            this.pictureBox1.Name = StringResources.GetString(3688);
             this.pictureBox1.Size = new Size(100, 50);
             this.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
             // 
@@ -223,37 +223,37 @@ namespace Launcher
             // helpButton
             // 
             this.helpButton.Location = new Point(30, 90);
-            this.helpButton.Name = StringResources.alr(3714);
+            this.helpButton.Name = StringResources.GetString(3714);
             this.helpButton.Size = new Size(180, 50);
             this.helpButton.TabIndex = 8;
-            this.helpButton.Text = StringResources.alr(3736);
+            this.helpButton.Text = StringResources.GetString(3736);
             this.helpButton.Click += new EventHandler(this.OnClickHelp);
             // 
             // startButton
             // 
             this.startButton.Location = new Point(31, 24);
-            this.startButton.Name = StringResources.alr(3760);
+            this.startButton.Name = StringResources.GetString(3760);
             this.startButton.Size = new Size(180, 50);
             this.startButton.TabIndex = 6;
-            this.startButton.Text = StringResources.alr(3780);
+            this.startButton.Text = StringResources.GetString(3780);
             this.startButton.Click += new EventHandler(this.OnClickStart);
             // 
             // aboutButton
             // 
             this.aboutButton.Location = new Point(30, 222);
-            this.aboutButton.Name = StringResources.alr(3804);
+            this.aboutButton.Name = StringResources.GetString(3804);
             this.aboutButton.Size = new Size(180, 50);
             this.aboutButton.TabIndex = 9;
-            this.aboutButton.Text = StringResources.alr(3824);
+            this.aboutButton.Text = StringResources.GetString(3824);
             this.aboutButton.Click += new EventHandler(this.OnClickAbout);
             // 
             // exitButton
             // 
             this.exitButton.Location = new Point(30, 156);
-            this.exitButton.Name = StringResources.alr(3848);
+            this.exitButton.Name = StringResources.GetString(3848);
             this.exitButton.Size = new Size(180, 50);
             this.exitButton.TabIndex = 10;
-            this.exitButton.Text = StringResources.alr(3866);
+            this.exitButton.Text = StringResources.GetString(3866);
             this.exitButton.Click += new EventHandler(this.OnClickExit);
             // 
             // LauncherForm
@@ -269,8 +269,8 @@ namespace Launcher
             this.Controls.Add(this.startButton);
             this.Controls.Add(this.pictureBox1);
             this.MinimizeBox = false;
-            this.Name = StringResources.alr(3884);
-            this.Text = StringResources.alr(3900);
+            this.Name = StringResources.GetString(3884);
+            this.Text = StringResources.GetString(3900);
             this.Load += new EventHandler(this.LauncherForm_Load);
             this.ResumeLayout(false);
         }

@@ -91,7 +91,7 @@ namespace Obfuscation
 		public ObfuscationMarkAttribute(){
 			m_applyToMembers = true;
 			m_exclude = true;
-			m_feature = Resources2.StringResources.GetString(4014);
+			m_feature = Resources.StringResources.GetString(4014);
 			m_strip = true;
 			InitializeMark(this);
 		}

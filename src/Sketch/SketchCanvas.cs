@@ -4,7 +4,7 @@ namespace Sketch
 	using System.Drawing;
 	using System.Runtime.CompilerServices;
 	using System.Windows.Forms;
-	using Resources2;
+	using Resources;
 	public partial class SketchCanvas : Control
 	{
 		partial void InitializeControl(SketchCanvas control);
@@ -37,39 +37,39 @@ namespace Sketch
 				script = (string)SubstringOf(script, 0, truncateAt);
 				truncateAt = -1;
 			}
-			script = (string)ConcatParts(new object[] { script, "", command, StringResources.alr(3912), arguments.ToString(), StringResources.alr(3918) });
+			script = (string)ConcatParts(new object[] { script, "", command, StringResources.GetString(3912), arguments.ToString(), StringResources.GetString(3918) });
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AppendCommand(int command)
 		{
-			script = (string)ConcatParts(new object[] { script, "", command, StringResources.alr(3924) });
+			script = (string)ConcatParts(new object[] { script, "", command, StringResources.GetString(3924) });
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RecordActive(bool active)
 		{
-			AppendCommand(CommandActive, active ? StringResources.alr(3936) : StringResources.alr(3930));
+			AppendCommand(CommandActive, active ? StringResources.GetString(3936) : StringResources.GetString(3930));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RecordForeColor(Color color)
 		{
-			AppendCommand(CommandForeColor, ConcatParts(new object[] { color.A, StringResources.alr(3942), color.R, StringResources.alr(3948), color.G, StringResources.alr(3954), color.B }));
+			AppendCommand(CommandForeColor, ConcatParts(new object[] { color.A, StringResources.GetString(3942), color.R, StringResources.GetString(3948), color.G, StringResources.GetString(3954), color.B }));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RecordBackColor(Color color)
 		{
-			AppendCommand(CommandBackColor, ConcatParts(new object[] { color.A, StringResources.alr(3960), color.R, StringResources.alr(3966), color.G, StringResources.alr(3972), color.B }));
+			AppendCommand(CommandBackColor, ConcatParts(new object[] { color.A, StringResources.GetString(3960), color.R, StringResources.GetString(3966), color.G, StringResources.GetString(3972), color.B }));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RecordMove(int x, int y)
 		{
-			AppendCommand(CommandMoveTo, ConcatThree(x, StringResources.alr(3978), y));
+			AppendCommand(CommandMoveTo, ConcatThree(x, StringResources.GetString(3978), y));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RecordStroke(int x, int y, double elapsed)
 		{
 			// The time is written with a point whatever the culture, because playback splits the
 			// fields at commas and reads them back the same way.
-			AppendCommand(CommandStroke, ConcatParts(new object[] { x, StringResources.alr(3984), y, StringResources.alr(3990), elapsed.ToString(System.Globalization.CultureInfo.InvariantCulture) }));
+			AppendCommand(CommandStroke, ConcatParts(new object[] { x, StringResources.GetString(3984), y, StringResources.GetString(3990), elapsed.ToString(System.Globalization.CultureInfo.InvariantCulture) }));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RecordLineWidth(int width)
@@ -100,7 +100,7 @@ namespace Sketch
 			{
 				// The end marker is searched from the current read position. If no marker is
 				// found, playback ends and the timer stops.
-				int end = IndexOfText(script, StringResources.alr(3996), playbackPosition);
+				int end = IndexOfText(script, StringResources.GetString(3996), playbackPosition);
 				if (end == -1)
 				{
 					SetTimerEnabled(playbackTimer, false);
@@ -324,7 +324,7 @@ namespace Sketch
 			get
 			{
 				// Produces the width, then the height, then the whole script.
-				return (string)ConcatParts(new object[] { "", GetWidth(this), StringResources.alr(4002), GetHeight(this), StringResources.alr(4008), script });
+				return (string)ConcatParts(new object[] { "", GetWidth(this), StringResources.GetString(4002), GetHeight(this), StringResources.GetString(4008), script });
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]

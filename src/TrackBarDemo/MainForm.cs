@@ -31,7 +31,7 @@ namespace TrackBarDemo
             SuspendLayout();
             sketchCanvas.Dock = DockStyle.Fill;
             mainMenu.MenuItems.Add(menuItemClose);
-            menuItemClose.Text = global::Resources2.StringResources.alr(1550);
+            menuItemClose.Text = global::Resources.StringResources.GetString(1550);
             menuItemClose.Click += new EventHandler(MenuItemCloseClick);
             Controls.Add(sketchCanvas);
             Menu = mainMenu;

@@ -119,11 +119,11 @@ if(FindColorIndex()>=40)
 g.FillRectangle(new SolidBrush(selectedColor),4,gridHeight+4,gridWidth-4,17);
 if(focusIndex>=40)
 g.DrawRectangle(new Pen(SystemColors.WindowFrame),2,gridHeight+2,gridWidth-1,20);
-Font font=new Font(Resources2.StringResources.alr(1848),9f,FontStyle.Regular);
+Font font=new Font(Resources.StringResources.GetString(1848),9f,FontStyle.Regular);
 Brush brush=new SolidBrush(SystemColors.WindowText);
 StringFormat format=new StringFormat();
 format.Alignment=StringAlignment.Center;
-g.DrawString(Resources2.StringResources.alr(1856),font,brush,new RectangleF(3f,gridHeight+5,gridWidth-3,18f),format);
+g.DrawString(Resources.StringResources.GetString(1856),font,brush,new RectangleF(3f,gridHeight+5,gridWidth-3,18f),format);
 }
 else
 {
@@ -136,11 +136,11 @@ if(focusIndex>=40)
 g.DrawRectangle(new Pen(SystemColors.WindowFrame),4,gridHeight+4,gridWidth-2,40);
 g.DrawRectangle(new Pen(SystemColors.WindowFrame),5,gridHeight+5,gridWidth-4,38);
 }
-Font font=new Font(Resources2.StringResources.alr(1868),9f,FontStyle.Regular);
+Font font=new Font(Resources.StringResources.GetString(1868),9f,FontStyle.Regular);
 Brush brush=new SolidBrush(SystemColors.WindowText);
 StringFormat format=new StringFormat();
 format.Alignment=StringAlignment.Center;
-g.DrawString(Resources2.StringResources.alr(1876),font,brush,new RectangleF(6f,gridHeight+10,gridWidth-6,36f),format);
+g.DrawString(Resources.StringResources.GetString(1876),font,brush,new RectangleF(6f,gridHeight+10,gridWidth-6,36f),format);
 }
 }
 g.DrawRectangle(new Pen(Color.Black),0,0,Width-1,Height-1);
