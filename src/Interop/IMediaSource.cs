@@ -29,21 +29,21 @@ namespace Interop
             [In, MarshalAs(UnmanagedType.LPArray)]
                     byte[] bits,
             uint bitsCount,
-            j.BufferRequest properties,
+            BufferRequest properties,
             out Surfaces.IDisplayTarget bitmap);
 
         uint QueryInfo(
             uint width,
             uint height,
-            i.ItemDescriptor pixelShaderEffect,
+            ItemDescriptor pixelShaderEffect,
             out Rendering.IRenderSurface blender);
 
         uint Attach(
             Surfaces.IDisplayTarget srcBitmap,
             uint destLeft,
             uint destTop,
-            i.ItemDescriptor pixelShaderEffect,
-            k.ChannelSettings effect,
+            ItemDescriptor pixelShaderEffect,
+            ChannelSettings effect,
             out Rendering.IRenderSurface renderer);
 
         uint Reset();

@@ -1,16 +1,10 @@
 // Int-sized enums of the device's imaging API, as its interface layouts use them. No file uses a
 // member of them.
-namespace i
+namespace Interop
 {
     public enum ItemDescriptor { }
-}
 
-namespace j
-{
     public enum BufferRequest { }
-}
 
-namespace k
-{
     public enum ChannelSettings { }
 }

@@ -10,7 +10,6 @@ using BufferedControls;
 using Configuration;
 using g;
 using Interop;
-using j;
 using Resources;
 using Surfaces;
 using TrackBarDemo;

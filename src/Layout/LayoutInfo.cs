@@ -14,7 +14,7 @@ namespace Layout
         public uint Height;
 
         public int Format;
-        public i.ItemDescriptor Descriptor;
+        public Interop.ItemDescriptor Descriptor;
 
         /// <summary>
         /// These nint fields are pointer-sized, so the struct's size differs between 32-bit and

@@ -14,7 +14,7 @@ namespace Metrics
         public uint PixelWidth;
         public uint PixelHeight;
         public uint Depth;
-        public i.ItemDescriptor Palette;
+        public Interop.ItemDescriptor Palette;
         public uint XResolution;
         public uint YResolution;
         public uint BitsPerPixel;

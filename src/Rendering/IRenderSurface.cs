@@ -17,7 +17,7 @@ namespace Rendering
         uint GetExtent(out Size size);
 
         uint GetDescriptor(
-            out i.ItemDescriptor out_deviceContext);
+            out Interop.ItemDescriptor out_deviceContext);
 
         /// <summary>
         /// bounds goes by reference, so the native side gets a pointer to the caller's Rectangle.
@@ -25,7 +25,7 @@ namespace Rendering
         uint Render(
             ref Rectangle bounds,
             uint lockExclusiveFlag,
-            i.ItemDescriptor deviceContext,
+            Interop.ItemDescriptor deviceContext,
             out Layout.LayoutInfo lockedEffect);
 
         uint Configure(

@@ -12,7 +12,6 @@ using BufferedPaint;
 using Configuration;
 using FolderBrowser;
 using Interop;
-using j;
 using Resources;
 using Surfaces;
 

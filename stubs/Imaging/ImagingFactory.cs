@@ -25,7 +25,7 @@ namespace Imaging
             return S_OK;
         }
 
-        public uint WriteBuffer(byte[] bits, uint bitsCount, j.BufferRequest properties, out IDisplayTarget bitmap)
+        public uint WriteBuffer(byte[] bits, uint bitsCount, BufferRequest properties, out IDisplayTarget bitmap)
         {
             using (Image image = Image.FromStream(new MemoryStream(bits, 0, (int)bitsCount)))
             {
@@ -36,13 +36,13 @@ namespace Imaging
 
         public uint Initialize() { return E_NOTIMPL; }
 
-        public uint QueryInfo(uint width, uint height, i.ItemDescriptor pixelShaderEffect, out IRenderSurface blender)
+        public uint QueryInfo(uint width, uint height, ItemDescriptor pixelShaderEffect, out IRenderSurface blender)
         {
             blender = null;
             return E_NOTIMPL;
         }
 
-        public uint Attach(IDisplayTarget srcBitmap, uint destLeft, uint destTop, i.ItemDescriptor pixelShaderEffect, k.ChannelSettings effect, out IRenderSurface renderer)
+        public uint Attach(IDisplayTarget srcBitmap, uint destLeft, uint destTop, ItemDescriptor pixelShaderEffect, ChannelSettings effect, out IRenderSurface renderer)
         {
             renderer = null;
             return E_NOTIMPL;
