@@ -4,8 +4,8 @@ using System.Windows.Forms;
 using AboutDialogs;
 using BufferedControls;
 using BufferedPaint;
-using g;
-using TrackBarDemo;
+using HelpDialogs;
+using Sketch;
 using Launcher;
 using Xunit;
 

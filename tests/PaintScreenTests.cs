@@ -10,7 +10,7 @@ using App.ScreenCapture;
 using BufferedPaint;
 using Configuration;
 using FolderBrowser;
-using g;
+using HelpDialogs;
 using Xunit;
 
 namespace Tests;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using AboutDialogs;
 using Sketch;
-using TrackBarDemo;
 using Xunit;
 
 namespace Tests;

@@ -8,11 +8,11 @@ using AboutDialogs;
 using Audio;
 using BufferedControls;
 using Configuration;
-using g;
+using HelpDialogs;
 using Interop;
 using Resources;
+using Sketch;
 using Surfaces;
-using TrackBarDemo;
 
 namespace Launcher
 {

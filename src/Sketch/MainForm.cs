@@ -1,8 +1,7 @@
 using System;
 using System.Windows.Forms;
-using Sketch;
 
-namespace TrackBarDemo
+namespace Sketch
 {
     /// <summary>
     /// The sketch screen that the launcher's Start button opens.

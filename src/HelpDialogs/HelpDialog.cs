@@ -15,7 +15,7 @@ using Interop;
 using Resources;
 using Surfaces;
 
-namespace g
+namespace HelpDialogs
 {
 	public partial class HelpDialog : Form
 	{
