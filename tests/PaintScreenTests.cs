@@ -195,7 +195,7 @@ public class PaintScreenTests : IDisposable
 	{
 		Panel swatch = Ui.Get<Panel>(dialog, "colorSwatch");
 		PickColour(13);
-		Bitmap picture = ScreenCapture2.ToBitmap(Ui.Get<Panel>(dialog, "canvasPanel"));
+		Bitmap picture = ScreenCapture.ToBitmap(Ui.Get<Panel>(dialog, "canvasPanel"));
 		Assert.Equal(Blue, picture.GetPixel(swatch.Left + 6, swatch.Top + 6).ToArgb());
 		Assert.Equal(White, picture.GetPixel(120, 150).ToArgb());
 	}

@@ -4,7 +4,7 @@
  *
  * PlaySound and CreateProcess are device services: each only writes one line to stderr saying
  * what it was asked and returns TRUE, so CloseHandle has nothing to close. The GDI calls that
- * ScreenCapture2 makes do the real work over X11: a window DC reads a window's pixels with
+ * ScreenCapture makes do the real work over X11: a window DC reads a window's pixels with
  * XGetImage, and a memory DC holds a DIB.
  */
 #include <stdint.h>
