@@ -8,7 +8,7 @@ namespace AboutDialogs
 {
     public partial class AboutForm : Form
     {
-        partial void hu(AboutForm form);
+        partial void InitializeForm(AboutForm form);
         private IContainer components;
         private Timer timer;
         private Label labelVersion;
@@ -27,7 +27,7 @@ namespace AboutDialogs
 
         public AboutForm()
         {
-            hu(this);
+            InitializeForm(this);
             Cursor.Current = Cursors.WaitCursor;
             InitializeComponent();
             Cursor.Current = Cursors.Default;

@@ -5,7 +5,7 @@ using System.IO;
 namespace Audio;
 public partial class SoundPlayer
 {
-	partial void my(SoundPlayer player);
+	partial void InitializePlayer(SoundPlayer player);
 	private byte[] soundData;
 
 	private string fileName;
@@ -20,12 +20,12 @@ public partial class SoundPlayer
 	private extern static int PlaySoundFile(string sound, IntPtr module, int flags);
 	public SoundPlayer(string file)
 	{
-		my(this);
+		InitializePlayer(this);
 		fileName = file;
 	}
 	public SoundPlayer(Stream stream)
 	{
-		my(this);
+		InitializePlayer(this);
 		// The stream must report its Length.
 		soundData = new byte[GetStreamLength(stream)];
 		int read = 0;
@@ -35,7 +35,7 @@ public partial class SoundPlayer
 	}
 	public SoundPlayer(byte[] data)
 	{
-		my(this);
+		InitializePlayer(this);
 		soundData = data;
 	}
 	public void Play()

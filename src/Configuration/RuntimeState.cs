@@ -2,7 +2,7 @@ namespace Configuration;
 
 public partial class RuntimeState
 {
-	partial void mq(RuntimeState state);
+	partial void InitializeState(RuntimeState state);
 	public static string Label;
 
 	public static string Tag;
@@ -11,7 +11,7 @@ public partial class RuntimeState
 
 	public static bool IsEnabled;
 
-	public RuntimeState() { mq(this); }
+	public RuntimeState() { InitializeState(this); }
 	/// <summary>
 	/// Defaults set once before first use: switch off, level 2.
 	/// </summary>

@@ -1,6 +1,6 @@
 namespace FolderBrowser {
     public partial class FolderBrowserForm : System.Windows.Forms.Form {
-        partial void vm(FolderBrowserForm form);
+        partial void InitializeForm(FolderBrowserForm form);
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.MainMenu mainMenu;
         private System.Windows.Forms.MenuItem selectMenuItem;
@@ -63,7 +63,7 @@ namespace FolderBrowser {
         // Constructor
         [System.Diagnostics.DebuggerNonUserCode()]
         public FolderBrowserForm() {
-            vm(this);
+            InitializeForm(this);
             InitializeComponent();
         }
         #endregion

@@ -19,7 +19,7 @@ namespace HelpDialogs
 {
 	public partial class HelpDialog : Form
 	{
-		partial void ok(HelpDialog dialog);
+		partial void InitializeForm(HelpDialog dialog);
 		private static IMediaSource mediaSource;
 		private DrawingCanvas canvas;
 		private IContainer components;
@@ -43,7 +43,7 @@ namespace HelpDialogs
 			// The canvas is made before InitializeComponent but can only be added once canvasPanel
 			// exists, after it.
 			this.canvas = new DrawingCanvas();
-			ok(this);
+			InitializeForm(this);
 			this.InitializeComponent();
 			this.canvas.BackColor = Color.White;
 			this.canvas.Dock = DockStyle.Fill;

@@ -19,7 +19,7 @@ namespace Launcher
 
     public partial class LauncherForm : Form
     {
-        partial void ado(LauncherForm form);
+        partial void InitializeForm(LauncherForm form);
         /// <summary>
         /// Created in timer_Tick; until then getOutputByString finds it null and returns null
         /// through its catch.
@@ -36,7 +36,7 @@ namespace Launcher
         public LauncherForm()
         {
             // Runs before InitializeComponent, so no child controls exist yet.
-            ado(this);
+            InitializeForm(this);
             this.InitializeComponent();
             this.WindowState = FormWindowState.Maximized;
             // The splash picture is added to Controls last, which puts it at the back, so it must

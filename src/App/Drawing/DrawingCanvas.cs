@@ -8,7 +8,7 @@ namespace App.Drawing
 {
     public partial class DrawingCanvas : Control
     {
-        partial void Render();
+        partial void InitializeControl();
         public Bitmap BackBuffer;
         Graphics bufferGraphics;
         Pen pen;
@@ -99,7 +99,7 @@ namespace App.Drawing
             currentStroke = new ArrayList();
             lastPoint = new Point(0, 0);
             history = new ArrayList();
-            Render();
+            InitializeControl();
             isBusy = false;
             penColor = Color.Black;
         }
