@@ -21,10 +21,10 @@ namespace Launcher
     {
         partial void InitializeForm(LauncherForm form);
         /// <summary>
-        /// Created in timer_Tick; until then getOutputByString finds it null and returns null
-        /// through its catch.
+        /// Created in timer_Tick; until then LoadSurface finds it null and returns null through
+        /// its catch.
         /// </summary>
-        private static IMediaSource outputMnemonic;
+        private static IMediaSource mediaSource;
         private IContainer components = null;
         private PictureBox pictureBox1;
         private Timer timer;
@@ -52,42 +52,40 @@ namespace Launcher
             this.timer.Enabled = true;
         }
 
-        private IDisplayTarget getOutputByString(string sName)
+        private IDisplayTarget LoadSurface(string name)
         {
-            IDisplayTarget _mn_par = default(IDisplayTarget);
+            IDisplayTarget surface;
 
-            byte[] mn_byte;
-            uint mn_len;
+            byte[] buffer;
+            uint length;
 
             try
             {
-                Assembly mn_oAssembly = Assembly.GetExecutingAssembly();
-                MemoryStream mn_oMem = new MemoryStream();
-                mn_oAssembly.GetManifestResourceStream(StringResources.GetString(3182) + sName + StringResources.GetString(3216)).CopyTo(mn_oMem);
+                MemoryStream stream = new MemoryStream();
+                Assembly.GetExecutingAssembly().GetManifestResourceStream(StringResources.GetString(3182) + name + StringResources.GetString(3216)).CopyTo(stream);
                 // GetBuffer can be longer than the stream, so the real length is passed
                 // separately.
-                mn_byte = mn_oMem.GetBuffer();
-                mn_len = (uint)mn_oMem.Length;
+                buffer = stream.GetBuffer();
+                length = (uint)stream.Length;
 
-                outputMnemonic.WriteBuffer(mn_byte, mn_len, default(BufferRequest), out _mn_par);
+                mediaSource.WriteBuffer(buffer, length, default(BufferRequest), out surface);
             }
             catch
             {
-                _mn_par = null;
+                surface = null;
             }
 
-            return _mn_par;
+            return surface;
         }
 
-        private void playInBackground(string sName)
+        private void PlaySound(string name)
         {
             // No catch here: a missing resource throws into the click handler.
-            Assembly mn_oAssembly = Assembly.GetExecutingAssembly();
-            MemoryStream mn_oMem = new MemoryStream();
-            mn_oAssembly.GetManifestResourceStream(StringResources.GetString(3228) + sName + StringResources.GetString(3262)).CopyTo(mn_oMem);
-            byte[] mn_pbyte = mn_oMem.GetBuffer();
-            SoundPlayer mn_oPlayer = new SoundPlayer(mn_pbyte);
-            mn_oPlayer.Play();
+            MemoryStream stream = new MemoryStream();
+            Assembly.GetExecutingAssembly().GetManifestResourceStream(StringResources.GetString(3228) + name + StringResources.GetString(3262)).CopyTo(stream);
+            byte[] data = stream.GetBuffer();
+            SoundPlayer player = new SoundPlayer(data);
+            player.Play();
         }
 
         private void timer_Tick(object sender, System.EventArgs e)
@@ -102,9 +100,8 @@ namespace Launcher
             }
             else
             {
-                Rectangle checkArea = Screen.PrimaryScreen.WorkingArea;
                 // Example: with a MenuHeight of 20, heights below 440 also give level 1.
-                if (checkArea.Height < 480 - SystemInformation.MenuHeight * 2)
+                if (workArea.Height < 480 - SystemInformation.MenuHeight * 2)
                 {
                     RuntimeState.Level = 1;
                 }
@@ -123,31 +120,31 @@ namespace Launcher
                 RuntimeState.IsEnabled = true;
             }
 
-            // Must be set before any getOutputByString call below.
-            outputMnemonic = new Imaging.ImagingFactory();
+            // Must be set before any LoadSurface call below.
+            mediaSource = new Imaging.ImagingFactory();
 
             // One shadow layer is shared by all four buttons.
-            IDisplayTarget shadow_output = this.getOutputByString(StringResources.GetString(3356));
+            IDisplayTarget shadow = this.LoadSurface(StringResources.GetString(3356));
 
-            startButton.SetForegroundLayer(this.getOutputByString(StringResources.GetString(3374)));
-            startButton.SetBackLayer(this.getOutputByString(StringResources.GetString(3388)));
-            startButton.SetOverlayLayer(this.getOutputByString(StringResources.GetString(3408)));
-            startButton.SetShadowLayer(shadow_output);
+            startButton.SetForegroundLayer(this.LoadSurface(StringResources.GetString(3374)));
+            startButton.SetBackLayer(this.LoadSurface(StringResources.GetString(3388)));
+            startButton.SetOverlayLayer(this.LoadSurface(StringResources.GetString(3408)));
+            startButton.SetShadowLayer(shadow);
 
-            helpButton.SetForegroundLayer(this.getOutputByString(StringResources.GetString(3428)));
-            helpButton.SetBackLayer(this.getOutputByString(StringResources.GetString(3444)));
-            helpButton.SetOverlayLayer(this.getOutputByString(StringResources.GetString(3466)));
-            helpButton.SetShadowLayer(shadow_output);
+            helpButton.SetForegroundLayer(this.LoadSurface(StringResources.GetString(3428)));
+            helpButton.SetBackLayer(this.LoadSurface(StringResources.GetString(3444)));
+            helpButton.SetOverlayLayer(this.LoadSurface(StringResources.GetString(3466)));
+            helpButton.SetShadowLayer(shadow);
 
-            exitButton.SetForegroundLayer(this.getOutputByString(StringResources.GetString(3488)));
-            exitButton.SetBackLayer(this.getOutputByString(StringResources.GetString(3504)));
-            exitButton.SetOverlayLayer(this.getOutputByString(StringResources.GetString(3526)));
-            exitButton.SetShadowLayer(shadow_output);
+            exitButton.SetForegroundLayer(this.LoadSurface(StringResources.GetString(3488)));
+            exitButton.SetBackLayer(this.LoadSurface(StringResources.GetString(3504)));
+            exitButton.SetOverlayLayer(this.LoadSurface(StringResources.GetString(3526)));
+            exitButton.SetShadowLayer(shadow);
 
-            aboutButton.SetForegroundLayer(this.getOutputByString(StringResources.GetString(3548)));
-            aboutButton.SetBackLayer(this.getOutputByString(StringResources.GetString(3564)));
-            aboutButton.SetOverlayLayer(this.getOutputByString(StringResources.GetString(3586)));
-            aboutButton.SetShadowLayer(shadow_output);
+            aboutButton.SetForegroundLayer(this.LoadSurface(StringResources.GetString(3548)));
+            aboutButton.SetBackLayer(this.LoadSurface(StringResources.GetString(3564)));
+            aboutButton.SetOverlayLayer(this.LoadSurface(StringResources.GetString(3586)));
+            aboutButton.SetShadowLayer(shadow);
 
             this.pictureBox1.Hide();
             // The splash is disposed, so pictureBox1 must not be used after this.
@@ -157,14 +154,14 @@ namespace Launcher
 
         private void OnClickStart(object sender, System.EventArgs e)
         {
-            this.playInBackground(StringResources.GetString(3608));
+            this.PlaySound(StringResources.GetString(3608));
             MainForm sMainForm = new MainForm();
             sMainForm.ShowDialog();
         }
 
         private void OnClickHelp(object sender, System.EventArgs e)
         {
-            this.playInBackground(StringResources.GetString(3622));
+            this.PlaySound(StringResources.GetString(3622));
             HelpDialog helpDialog = new HelpDialog();
             helpDialog.ShowDialog();
         }
@@ -179,7 +176,7 @@ namespace Launcher
 
         private void OnClickAbout(object sender, System.EventArgs e)
         {
-            this.playInBackground(StringResources.GetString(3636));
+            this.PlaySound(StringResources.GetString(3636));
             AboutForm aboutForm = new AboutForm();
             aboutForm.ShowDialog();
             aboutForm.Dispose();
