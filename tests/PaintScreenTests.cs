@@ -114,7 +114,7 @@ public class PaintScreenTests : IDisposable
 	public void AnOpenedPictureIsTheBackgroundUnderTheNextStrokes()
 	{
 		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
-		RuntimeState.Tag = Path.GetTempPath();
+		RuntimeState.PictureFolder = Path.GetTempPath();
 		using (Bitmap picture = new Bitmap(8, 8))
 		{
 			using (Graphics graphics = Graphics.FromImage(picture))
@@ -147,7 +147,7 @@ public class PaintScreenTests : IDisposable
 		dialog.Width += widen;
 		string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + "/";
 		Directory.CreateDirectory(folder);
-		RuntimeState.Tag = folder;
+		RuntimeState.PictureFolder = folder;
 		PickColour(16);
 		Ui.Get<TrackBar>(dialog, "widthTrackBar").Value = 8;
 		Ui.Drag(canvas, Ui.Line(20, 120, 50));
@@ -169,13 +169,13 @@ public class PaintScreenTests : IDisposable
 	}
 
 	[Fact]
-	public void OpenListsTheFoldersUnderTagAndCancelLeavesTheCanvas()
+	public void OpenListsTheFoldersUnderThePictureFolderAndCancelLeavesTheCanvas()
 	{
 		string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 		Directory.CreateDirectory(Path.Combine(folder, "a"));
 		Directory.CreateDirectory(Path.Combine(folder, "b"));
 		File.WriteAllText(Path.Combine(folder, "a", "x.3152"), "");
-		RuntimeState.Tag = folder;
+		RuntimeState.PictureFolder = folder;
 		Ui.Drag(canvas, Ui.Line(20, 120, 50));
 		Ui.WhileModal(() => Ui.Click(Button("openButton")), browser =>
 		{

@@ -5,20 +5,20 @@ public partial class RuntimeState
 	partial void InitializeState(RuntimeState state);
 	public static string Label;
 
-	public static string Tag;
+	public static string PictureFolder;
 
 	public static int Level;
 
-	public static bool IsEnabled;
+	public static bool IsHvgaScreen;
 
 	public RuntimeState() { InitializeState(this); }
 	/// <summary>
-	/// Defaults set once before first use: switch off, level 2.
+	/// Defaults set once before first use: not a 320 x 480 screen, level 2.
 	/// </summary>
 	static RuntimeState() {
 		Label = Resources.StringResources.GetString(1888);
-		Tag = "";
+		PictureFolder = "";
 		Level = 2;
-		IsEnabled = false;
+		IsHvgaScreen = false;
 	}
 }

@@ -78,7 +78,7 @@ namespace FolderBrowser {
         #region Controle
         private void FolderBrowserForm_Load(object sender, System.EventArgs e) {
             imageList.Images.Clear();
-            if (Configuration.RuntimeState.IsEnabled || Configuration.RuntimeState.Level == 2) {
+            if (Configuration.RuntimeState.IsHvgaScreen || Configuration.RuntimeState.Level == 2) {
                 imageList.ImageSize = new System.Drawing.Size(32, 32);
                 imageList.Images.Add(BabayPaint.Properties.Resources.GetBitmapSecond());
                 imageList.Images.Add(BabayPaint.Properties.Resources.GetBitmapFourth());
@@ -98,7 +98,7 @@ namespace FolderBrowser {
             System.Windows.Forms.TreeNode node;
             int index;
             try {
-                root=new System.IO.DirectoryInfo(Configuration.RuntimeState.Tag);
+                root=new System.IO.DirectoryInfo(Configuration.RuntimeState.PictureFolder);
                 folderTreeView.BeginUpdate();
                 folderTreeView.Nodes.Clear();
                 directories=root.GetDirectories();

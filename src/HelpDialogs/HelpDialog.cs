@@ -100,8 +100,8 @@ namespace HelpDialogs
 				this.PlaySound(StringResources.GetString(1992));
 				// The file name comes from the current time. A failure is shown in a message.
 				string fileName = string.Format(StringResources.GetString(2004), DateTime.Now) + StringResources.GetString(2044);
-				ScreenCapture.SaveToFile(this.canvasPanel, RuntimeState.Tag + fileName);
-				MessageBox.Show(StringResources.GetString(2064) + RuntimeState.Tag + fileName + StringResources.GetString(2070), RuntimeState.Label);
+				ScreenCapture.SaveToFile(this.canvasPanel, RuntimeState.PictureFolder + fileName);
+				MessageBox.Show(StringResources.GetString(2064) + RuntimeState.PictureFolder + fileName + StringResources.GetString(2070), RuntimeState.Label);
 			}
 			catch (Exception ex)
 			{

@@ -111,13 +111,13 @@ namespace Launcher
                 }
             }
 
-            RuntimeState.Tag = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + StringResources.GetString(3274);
+            RuntimeState.PictureFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + StringResources.GetString(3274);
 
             // The form is still maximized here, so this tests the maximized size, in either
             // orientation.
             if ((this.Width == 320 && this.Height == 480) || (this.Width == 480 && this.Height == 320))
             {
-                RuntimeState.IsEnabled = true;
+                RuntimeState.IsHvgaScreen = true;
             }
 
             // Must be set before any LoadSurface call below.
