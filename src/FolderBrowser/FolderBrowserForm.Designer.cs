@@ -25,17 +25,17 @@ namespace FolderBrowser {
             this.folderTreeView = new System.Windows.Forms.TreeView();
             this.imageList = new System.Windows.Forms.ImageList();
             this.SuspendLayout();
-            // MainMenu1
+            // mainMenu
             this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                     this.selectMenuItem,
                     this.cancelMenuItem});
-            // MenuItem1
+            // selectMenuItem
             this.selectMenuItem.Text = Resources.StringResources.GetString(3074);
             this.selectMenuItem.Click += new System.EventHandler(this.SelectMenuItem_Click);
-            // MenuItem2
+            // cancelMenuItem
             this.cancelMenuItem.Text = Resources.StringResources.GetString(3082);
             this.cancelMenuItem.Click += new System.EventHandler(this.CancelMenuItem_Click);
-            // TreeView1
+            // folderTreeView
             this.folderTreeView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.folderTreeView.ImageIndex = 0;
             this.folderTreeView.ImageList = this.imageList;
@@ -45,7 +45,7 @@ namespace FolderBrowser {
             this.folderTreeView.Size = new System.Drawing.Size(240, 268);
             this.folderTreeView.TabIndex = 0;
             this.folderTreeView.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.FolderTreeView_AfterSelect);
-            // ImageList1
+            // imageList
             this.imageList.ImageSize = new System.Drawing.Size(16, 16);
             // FolderBrowserForm
             this.AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f);
@@ -80,12 +80,12 @@ namespace FolderBrowser {
             imageList.Images.Clear();
             if (Configuration.RuntimeState.IsHvgaScreen || Configuration.RuntimeState.Level == 2) {
                 imageList.ImageSize = new System.Drawing.Size(32, 32);
-                imageList.Images.Add(BabayPaint.Properties.Resources.GetBitmapSecond());
-                imageList.Images.Add(BabayPaint.Properties.Resources.GetBitmapFourth());
+                imageList.Images.Add(BabayPaint.Properties.Resources.GetFolderIcon32());
+                imageList.Images.Add(BabayPaint.Properties.Resources.GetPictureIcon32());
             } else {
                 imageList.ImageSize = new System.Drawing.Size(16, 16);
-                imageList.Images.Add(BabayPaint.Properties.Resources.GetBitmapFirst());
-                imageList.Images.Add(BabayPaint.Properties.Resources.GetBitmapThird());
+                imageList.Images.Add(BabayPaint.Properties.Resources.GetFolderIcon16());
+                imageList.Images.Add(BabayPaint.Properties.Resources.GetPictureIcon16());
             }
             selectedPath = "";
             selectMenuItem.Enabled = false;

@@ -14,12 +14,12 @@ namespace BabayPaint.Properties
             return new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream(name));
         }
 
-        internal static Bitmap GetBitmapFirst() { return Load("FolderIcon16.png"); }
+        internal static Bitmap GetFolderIcon16() { return Load("FolderIcon16.png"); }
 
-        internal static Bitmap GetBitmapSecond() { return Load("FolderIcon32.png"); }
+        internal static Bitmap GetFolderIcon32() { return Load("FolderIcon32.png"); }
 
-        internal static Bitmap GetBitmapThird() { return Load("PictureIcon16.png"); }
+        internal static Bitmap GetPictureIcon16() { return Load("PictureIcon16.png"); }
 
-        internal static Bitmap GetBitmapFourth() { return Load("PictureIcon32.png"); }
+        internal static Bitmap GetPictureIcon32() { return Load("PictureIcon32.png"); }
     }
 }
