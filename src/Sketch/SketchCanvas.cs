@@ -414,7 +414,7 @@ namespace Sketch
 			// A zero-length segment is skipped because BuildStrokePolygon divides by the length.
 			if (x != lastPoint.X || y != lastPoint.Y)
 			{
-				FillPolygon2(bufferGraphics, brush, BuildStrokePolygon(new Point(lastPoint.X, lastPoint.Y), new Point(x, y), lastWidth, width));
+				FillPolygon(bufferGraphics, brush, BuildStrokePolygon(lastPoint, new Point(x, y), lastWidth, width));
 			}
 			int radius = (int)RoundValue(width);
 			// The cap is drawn at the previous point with the new width before lastPoint moves on.
@@ -628,7 +628,7 @@ namespace Sketch
 			return System.Math.Exp(value);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void FillPolygon2(object graphics, object brush, object points)
+		internal static void FillPolygon(object graphics, object brush, object points)
 		{
 			((Graphics)graphics).FillPolygon((System.Drawing.Brush)brush, (Point[])points);
 		}

@@ -157,14 +157,14 @@ namespace App.Drawing
             isDrawing = false;
             // The points are copied into a fresh array because currentStroke is reused and cleared
             // for the next stroke.
-            Point[] ns = new Point[currentStroke.Count];
+            Point[] points = new Point[currentStroke.Count];
             for (int i = 0; i < currentStroke.Count; i++)
             {
-                Point ni = (Point)currentStroke[i];
-                ns[i].X = ni.X;
-                ns[i].Y = ni.Y;
+                Point point = (Point)currentStroke[i];
+                points[i].X = point.X;
+                points[i].Y = point.Y;
             }
-            strokes.Add(ns);
+            strokes.Add(points);
             currentStroke.Clear();
             // Changed is raised once for each finished stroke.
             OnChanged();
@@ -190,14 +190,13 @@ namespace App.Drawing
                 bufferGraphics.DrawEllipse(this.pen, e.X - radius, e.Y - radius, 2 * radius, 2 * radius);
                 bufferGraphics.FillEllipse(brush,
                     (e.X - radius), (e.Y - radius), (2 * radius), (2 * radius));
-                // Equal points would give BuildArrowPoints a zero length, so the band is drawn
+                // Equal points would give BuildStrokePolygon a zero length, so the band is drawn
                 // only after real movement.
                 if (e.X != lastPoint.X || e.Y != lastPoint.Y)
                 {
-                    bufferGraphics.DrawPolygon(this.pen, BuildArrowPoints(new Point(lastPoint.X, lastPoint.Y), new Point(e.X, e.Y), radius, radius));
+                    bufferGraphics.DrawPolygon(this.pen, BuildStrokePolygon(lastPoint, new Point(e.X, e.Y), radius, radius));
                     bufferGraphics.FillPolygon(brush,
-                        BuildArrowPoints(new Point(lastPoint.X, lastPoint.Y),
-                        new Point(e.X, e.Y), radius, radius));
+                        BuildStrokePolygon(lastPoint, new Point(e.X, e.Y), radius, radius));
                 }
                 brush.Dispose();
             }
@@ -211,7 +210,7 @@ namespace App.Drawing
         /// along the perpendicular. Example: p1 (0,0), p2 (10,0), d = t = 2 gives (0,2), (0,-2),
         /// (10,-2), (10,2). p1 must differ from p2, because length is the divisor.
         /// </summary>
-        protected static Point[] BuildArrowPoints(Point p1, Point p2, double d, double t)
+        protected static Point[] BuildStrokePolygon(Point p1, Point p2, double d, double t)
         {
             double dx = p2.X - p1.X;
             double dy = p2.Y - p1.Y;
@@ -243,13 +242,13 @@ namespace App.Drawing
                 Invalidate();
                 return;
             }
-            for (int pth = 0; pth < strokes.Count; pth++)
+            for (int stroke = 0; stroke < strokes.Count; stroke++)
             {
-                Point[] pts = (Point[])strokes[pth];
+                Point[] pts = (Point[])strokes[stroke];
                 Point origin = new Point(0, 0);
                 // Each history entry is "A,R,G,B". Only R, G and B are read here, so alpha is not
                 // replayed.
-                string[] rgb = history[pth].ToString().Split(',');
+                string[] rgb = history[stroke].ToString().Split(',');
                 Color colorRGB = Color.FromArgb(Convert.ToInt16(rgb[1]),
                                       Convert.ToInt16(rgb[2]), Convert.ToInt16(rgb[3]));
                 Pen p = new Pen(colorRGB);
@@ -276,11 +275,9 @@ namespace App.Drawing
                     bufferGraphics.FillEllipse(brush, pts[i].X - radius, pts[i].Y - radius, 2 * radius, 2 * radius);
                     if (pts[i].X == pts[i - 1].X && pts[i].Y == pts[i - 1].Y)
                         continue;
-                    bufferGraphics.DrawPolygon(p, BuildArrowPoints(new Point(pts[i - 1].X, pts[i - 1].Y), new Point(pts[i].X,
-                           pts[i].Y), radius, radius));
+                    bufferGraphics.DrawPolygon(p, BuildStrokePolygon(pts[i - 1], pts[i], radius, radius));
                     bufferGraphics.FillPolygon(brush,
-                        BuildArrowPoints(new Point(pts[i - 1].X, pts[i - 1].Y),
-                        new Point(pts[i].X, pts[i].Y), radius, radius));
+                        BuildStrokePolygon(pts[i - 1], pts[i], radius, radius));
                 }
                 p.Dispose();
                 brush.Dispose();
@@ -346,7 +343,7 @@ namespace App.Drawing
                     this.surfaceGraphics = Graphics.FromImage(this.surfaceBitmap);
                 }
                 IntPtr hdc = surfaceGraphics.GetHdc();
-                Rectangle rect = new Rectangle(0, 0, ((ClientSize).Width), (ClientSize).Height);
+                Rectangle rect = new Rectangle(0, 0, ClientSize.Width, ClientSize.Height);
                 surface.Paint(hdc, ref rect, IntPtr.Zero);
                 surfaceGraphics.ReleaseHdc(hdc);
                 surfaceGraphics = Graphics.FromImage(this.BackBuffer);
