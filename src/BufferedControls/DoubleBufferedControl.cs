@@ -150,9 +150,8 @@ namespace BufferedControls
 			base.OnKeyPress(e);
 			// A KeyPress handler that set Handled suppresses the click.
 			if (e.Handled) { return; }
-			int laKeyCode = Convert.ToInt32(e.KeyChar);
-			// 32 is Space, 13 is Enter (carriage return).
-			if (laKeyCode == 32 || laKeyCode == 13) {
+			int keyCode = Convert.ToInt32(e.KeyChar);
+			if (keyCode == (int)Keys.Space || keyCode == (int)Keys.Return) {
 				// Click is raised with null event args.
 				OnClick (null);
 			}

@@ -108,8 +108,7 @@ public partial class BufferedControl : Control
 		if (e.Handled)
 			return;
 		int key = Convert.ToInt32(e.KeyChar);
-		// 13 is Enter and 32 is Space.
-		if (key == 13 || key == 32)
+		if (key == (int)Keys.Return || key == (int)Keys.Space)
 		{
 			OnClick(null);
 		}

@@ -214,7 +214,7 @@ if(focusIndex>0) focusIndex--;
 Invalidate();
 break;
 case Keys.Up:
-if(focusIndex>=8) focusIndex-=8;
+if(focusIndex>=columns) focusIndex-=columns;
 Invalidate();
 break;
 case Keys.Right:
@@ -223,7 +223,7 @@ Invalidate();
 break;
 case Keys.Down:
 // Any cell in the bottom row moves focus to the extra button slot (40). Up from 40 returns to 32.
-if(focusIndex>32) focusIndex=40; else focusIndex+=8;
+if(focusIndex>32) focusIndex=40; else focusIndex+=columns;
 Invalidate();
 break;
 }

@@ -193,7 +193,7 @@ namespace App.ScreenCapture
 			// CopyFromPointer reads.
 			IntPtr hbmp = CreateDIBSection(hdc, pbi, 0, ref pixd, System.IntPtr.Zero, 0);
 			// The header written to the output is this copy read back from pbi, not bi.
-			BitmapInfoHeader mr = (BitmapInfoHeader)ReadStructure(pbi, ToType(typeof(BitmapInfoHeader).TypeHandle));
+			BitmapInfoHeader mr = (BitmapInfoHeader)ReadStructure(pbi, typeof(BitmapInfoHeader));
 			IntPtr objd = SelectObject(memdc, hbmp);
 			// A positive Height gives a bottom-up DIB, so the rows are already in the order a
 			// bitmap file stores them.
@@ -214,15 +214,15 @@ namespace App.ScreenCapture
 			CopyArray(BitConverter.GetBytes(bmphdr.Type), hdrbytes, 0);
 			CopyArray(BitConverter.GetBytes(bmphdr.Size), hdrbytes, 2);
 			CopyArray(BitConverter.GetBytes(bmphdr.OffBits), hdrbytes, 10);
-			byte[] picbytes = new byte[rl + (long)bmphdr.OffBits];
+			byte[] picbytes = new byte[rl + bmphdr.OffBits];
 			CopyArray(hdrbytes, picbytes, 0);
 			// Marshaling mr and copying it back yields its 40 bytes in unmanaged layout, which are
 			// written at offset 14.
 			hdrbytes = new byte[GetStructSize(bi)];
-			IntPtr _mar = LocalAlloc(64, GetStructSize(bi));
-			WriteStructure(mr, _mar, false);
-			CopyFromPointer(_mar, hdrbytes, 0, GetStructSize(bi));
-			LocalFree(_mar);
+			IntPtr hdrptr = LocalAlloc(64, GetStructSize(bi));
+			WriteStructure(mr, hdrptr, false);
+			CopyFromPointer(hdrptr, hdrbytes, 0, GetStructSize(bi));
+			LocalFree(hdrptr);
 			CopyArray(hdrbytes, picbytes, dataoffset);
 			CopyArray(pic, picbytes, (int) bmphdr.OffBits);
 			// SelectObject puts the old bitmap back and returns hbmp, which is then deleted. GDI
@@ -265,7 +265,7 @@ namespace App.ScreenCapture
 			IntPtr pbi = LocalAlloc(64, bi.HeaderSize);
 			WriteStructure(bi, pbi, false);
 			IntPtr hbitmap = CreateDIBSection(hdc, pbi, 0, ref pix, System.IntPtr.Zero, 0);
-			BitmapInfoHeader mr = (BitmapInfoHeader)ReadStructure(pbi, ToType(typeof(BitmapInfoHeader).TypeHandle));
+			BitmapInfoHeader mr = (BitmapInfoHeader)ReadStructure(pbi, typeof(BitmapInfoHeader));
 			IntPtr objdest = SelectObject(memdc, hbitmap);
 			BitBlt(memdc, 0, 0, bi.Width, bi.Height, hdc, 0, 0, SRCCOPY);
 			byte[] pic = new byte[strlen];
@@ -280,13 +280,13 @@ namespace App.ScreenCapture
 			CopyArray(BitConverter.GetBytes(bmphdr.Type), hdrbytes, 0);
 			CopyArray(BitConverter.GetBytes(bmphdr.Size), hdrbytes, 2);
 			CopyArray(BitConverter.GetBytes(bmphdr.OffBits), hdrbytes, 10);
-			byte[] picbytes = new byte[strlen + (long)bmphdr.OffBits];
+			byte[] picbytes = new byte[strlen + bmphdr.OffBits];
 			CopyArray(hdrbytes, picbytes, 0);
 			hdrbytes = new byte[GetStructSize(bi)];
-			IntPtr mscrn = LocalAlloc(64, GetStructSize(bi));
-			WriteStructure(mr, mscrn, false);
-			CopyFromPointer(mscrn, hdrbytes, 0, GetStructSize(bi));
-			LocalFree(mscrn);
+			IntPtr hdrptr = LocalAlloc(64, GetStructSize(bi));
+			WriteStructure(mr, hdrptr, false);
+			CopyFromPointer(hdrptr, hdrbytes, 0, GetStructSize(bi));
+			LocalFree(hdrptr);
 			CopyArray(hdrbytes, picbytes, dataoffset);
 			CopyArray(pic, picbytes, (int) bmphdr.OffBits);
 			// The bitmap is deselected before it is deleted, as in CapturePicture.
@@ -350,12 +350,6 @@ namespace App.ScreenCapture
 		internal static void WriteStructure(object structure,System.IntPtr ptr,bool deleteOld)
 		{
 			System.Runtime.InteropServices.Marshal.StructureToPtr(structure,ptr,deleteOld);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static System.Type ToType(System.RuntimeTypeHandle handle)
-		{
-			return System.Type.GetTypeFromHandle(handle);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
