@@ -67,9 +67,7 @@ namespace HelpDialogs
 				// GetBuffer may return an array longer than the data, so the real length is passed
 				// with it.
 				uint length = (uint)stream.Length;
-				IDisplayTarget surface;
-				mediaSource.WriteBuffer(buffer, length, default(BufferRequest), out surface);
-				result = surface;
+				mediaSource.WriteBuffer(buffer, length, default(BufferRequest), out result);
 			}
 			catch
 			{

@@ -24,9 +24,9 @@ namespace Surfaces
                 uint alpha);
 
         uint Paint(
-                nint value,
-            ref Rectangle selection,
-                nint lockObject);
+                nint hdc,
+            ref Rectangle destination,
+                nint source);
 
         uint Present();
         

@@ -79,11 +79,11 @@ namespace Imaging
             return 0;
         }
 
-        public uint Paint(nint value, ref Rectangle selection, nint lockObject)
+        public uint Paint(nint hdc, ref Rectangle destination, nint source)
         {
-            using (Graphics graphics = Graphics.FromHdc(value))
+            using (Graphics graphics = Graphics.FromHdc(hdc))
             {
-                graphics.DrawImage(bitmap, Rectangle.FromLTRB(selection.X, selection.Y, selection.Width, selection.Height));
+                graphics.DrawImage(bitmap, Rectangle.FromLTRB(destination.X, destination.Y, destination.Width, destination.Height));
             }
             return 0;
         }
